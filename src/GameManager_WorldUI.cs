@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class GameManager_WorldUI : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

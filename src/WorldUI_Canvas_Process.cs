@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class WorldUI_Canvas_Process : MonoBehaviour
+{
+    [SerializeField] private Slider slider;
+
+    public void SetSlider(float slider)
+    {
+    }
+
+}
