@@ -5,7 +5,6 @@ using UnityEngine;
 
 using DG.Tweening;
 
-using LitJson;
 
 using Google.Protobuf.Collections;
 

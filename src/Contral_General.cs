@@ -4,7 +4,6 @@ using UnityEngine;
 
 using DG.Tweening;
 
-using LitJson;
 
 public class Contral_General : MonoBehaviour
 {

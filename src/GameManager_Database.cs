@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Xml;
-using DataRuntime;
 using UnityEngine;
-using Newtonsoft.Json;
 using System.IO;
 using System;
 

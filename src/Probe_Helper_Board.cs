@@ -1,4 +1,3 @@
-using UnityBase;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -5,10 +5,7 @@ using Spine.Unity;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Events;
-using TMPro;
 using UnityEngine.U2D;
-using UnityEngine.SceneManagement;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 public class Probe_Helper_Scene : MonoBehaviour
 {

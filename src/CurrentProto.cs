@@ -1,0 +1,14 @@
+using System.Xml.Serialization;
+
+/// <summary>
+/// 货币模版
+/// </summary>
+public class CurrentProto
+{
+    [XmlAttribute] public string ID;
+    [XmlAttribute] public string Name;
+    /// <summary>
+    /// ui图集中的图标名
+    /// </summary>
+    [XmlAttribute] public string Sprite;
+}

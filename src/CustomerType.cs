@@ -1,0 +1,7 @@
+/// <summary>
+/// 顾客类型
+/// </summary>
+public enum CustomerType
+{
+    normal,
+}

@@ -1,0 +1,14 @@
+using System.Xml.Serialization;
+
+/// <summary>
+/// 服务员模版
+/// </summary>
+public class WaiterProto
+{
+    [XmlAttribute] public string ID;
+    [XmlAttribute] public string Name;
+    /// <summary>
+    /// 预制件名
+    /// </summary>
+    [XmlAttribute] public string Sprite;
+}

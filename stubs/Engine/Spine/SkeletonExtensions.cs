@@ -1,0 +1,22 @@
+// Stands in for Spine-Unity's SkeletonExtensions: bone world positions in the scene and slot tints.
+using UnityEngine;
+
+namespace Spine.Unity
+{
+    public static class SkeletonExtensions
+    {
+        /// <summary> The bone's place in the scene (a bone of a skeleton without data sits at its origin). </summary>
+        public static Vector3 GetWorldPosition(this Bone bone, Transform spineGameObjectTransform)
+        {
+            return spineGameObjectTransform.TransformPoint(Vector3.zero);
+        }
+
+        public static void SetColor(this Slot slot, Color color)
+        {
+            slot.r = color.r;
+            slot.g = color.g;
+            slot.b = color.b;
+            slot.a = color.a;
+        }
+    }
+}
