@@ -481,6 +481,7 @@ public class NetConn
 				{
 					Debug.Log("[网络信息]：服务器关闭:Start_Receive_Syn_CallBack:data_num == 0");
                     OnSocket_ConnectError(NetSocketState.connect_error_serverClosed, "ServerClosed");
+                    mFlag_SocketMissServer_ReConnect = true;
 				}
 				else if (data_num > 0)
 				{
