@@ -7,6 +7,7 @@ public class WorldUI_Canvas_Process : MonoBehaviour
 
     public void SetSlider(float slider)
     {
+        this.slider.value = slider;
     }
 
 }
