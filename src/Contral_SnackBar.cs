@@ -1784,11 +1784,11 @@ public class Contral_SnackBar : MonoBehaviour
                 cancel_Msg.content = "看广告可以激活加速15分钟";
                 cancel_Msg.showCancelBtn = true;
                 cancel_Msg.showConfirmBtn = true;
-                cancel_Msg.confirmCall = delegate
+                cancel_Msg.confirmCall = () => GameManager.M_SDK.PlayAD(delegate
                 {
                     DataRt.SetChefSpeedUpTimeAD(GameConfig.PressSpeedUp_SingleTimeAD);
                     SetOnPressSpeedUp();
-                };
+                });
                 GameManager.M_UI.PushPanel(UIPanelType.msg, cancel_Msg);
             }
         }
