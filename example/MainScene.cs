@@ -30,6 +30,7 @@ public static class MainScene
         GameObject audio = new GameObject("AudioManager");
         AudioManager audioManager = audio.AddComponent<AudioManager>();
         audioManager.BGMPlayer = NewAudioSource(audio, "BGM");
+        audioManager.BGMPlayer.clip = Resources.Load<AudioClip>("Sound/BGMcity"); // the bar's music, the clip the scene's BGM source holds
         audioManager.AssistantBGMPlayer = NewAudioSource(audio, "AssistantBGM");
         audioManager.SoundPlayer = NewAudioSource(audio, "Sound");
 

@@ -10,7 +10,9 @@ public class AudioTests
     {
         TestWorld.Start();
         AudioManager am = AudioManager.Am;
-        Assert.True(am.BGMOn); // a new game starts with music on
+        Assert.True(am.BGMOn); // a new game starts with music on: the bar's
+        Assert.Equal("BGMcity", am.BGMPlayer.clip.name);
+        Assert.True(am.BGMPlayer.isPlaying);
 
         am.ChangeBGM("Sound/BGMcity");
         Assert.Equal("BGMcity", am.BGMPlayer.clip.name);

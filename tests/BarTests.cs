@@ -44,12 +44,12 @@ public class BarTests
         EventHelper.AddListener<long>(GameEventType.WaiterCleanDone, cleaned.Add);
         EventHelper.AddListener<DataRt_SnackOrder>(GameEventType.DishServed, o =>
         {
-            if (served == null && o.BarID == bar.DataRtID && cooked.Contains(o)) { served = o; price = o.GetPrice(); }
+            if (served == null && o.BarID == bar.DataRtID && cooked.Contains(o) && taken.Count > 0) { served = o; price = o.GetPrice(); }
         });
 
         TestWorld.GetField<GameObject>(bar.Scene.Board, "button").GetComponent<Button>().onClick.Invoke();
-        Assert.True(TestWorld.PlayUntil(() => served != null, 240), "no cooked dish was served");
-        Assert.True(taken.Count > 0);
+        // an order taken before the listeners came may be served first: the one checked comes after a waiter took one
+        Assert.True(TestWorld.PlayUntil(() => served != null, 240), "no order was taken, cooked and served");
         Assert.Equal(DataRt_SnackOrder.OrderState.served, served.State);
         Assert.True(price > 0);
         Assert.Contains((DishesLib.BillingCurrency, price), incomes);

@@ -37,6 +37,8 @@ public class FishingTests
         Player.SetPlayerLevel(GameConfig.Level_UnlockFishing);
         Click(UIPanelType.main, "btn_fish");
         Assert.True(GameManager.M_Main.IsFishing);
+        Assert.Equal("BGMforest", AudioManager.Am.BGMPlayer.clip.name); // the forest's music over the waves
+        Assert.True(AudioManager.Am.AssistantBGMPlayer.isPlaying);
     }
 
     static DataRt_FishShadow Shadow(string protoId) =>
@@ -164,6 +166,9 @@ public class FishingTests
         Assert.Null(Panel(UIPanelType.mainFish));
         Assert.NotNull(Panel(UIPanelType.main));
         Assert.True(GameManager.MainCamera.orthographic);
+        Assert.Equal("BGMcity", AudioManager.Am.BGMPlayer.clip.name);
+        Assert.True(AudioManager.Am.BGMPlayer.isPlaying);
+        Assert.False(AudioManager.Am.AssistantBGMPlayer.isPlaying);
         Assert.All(shadows, id => Assert.Null(GameManager.M_Database.Lib_Fish.GetFishShadow(id)));
         Assert.Equal(0, Debug.ExceptionCount);
     }

@@ -269,6 +269,31 @@ public class UiTests
         Click(Node(UIPanelType.roleInfo, "btn_reset2"));
         Assert.Equal(silver + 1000000, Player.GetMoneyAmount("silver_fish"));
         Assert.Null(Panel(UIPanelType.roleInfo));
+
+        // the next start takes the switches back: silent
+        TestWorld.Start(keepSaves: true);
+        Assert.False(AudioManager.Am.SoundOn);
+        Assert.False(AudioManager.Am.BGMPlayer.isPlaying);
+    }
+
+    // Job 16: reset deletes the save and quits; the next start is a new game.
+    [Fact]
+    public void ResetDeletesTheSaveAndTheNextStartIsANewGame()
+    {
+        Frame.Reset();
+        StartGame();
+        GameManager.M_Main.GeneralContral.AddMoney("silver_fish", 5000);
+        Player.Level = 3;
+        Click(Node(UIPanelType.main, "btn_head"));
+
+        Click(Node(UIPanelType.roleInfo, "btn_reset"));
+        Play(60f); // the player has quit: no sale saves again
+        Assert.False(PlayerPrefs.HasKey("chuanchuan_save"));
+
+        TestWorld.Start(keepSaves: true);
+        Assert.Equal(1, Player.Level);
+        Assert.Equal(RoleLib.Conf.initialize.reputation.First(r => r.id == "silver_fish").value, Player.GetMoneyAmount("silver_fish"));
+        Assert.NotNull(Panel(UIPanelType.guide));
     }
 
     // Job 12: the collection shows owned specialties; the detail card opens from an owned one.
@@ -381,6 +406,8 @@ public class UiTests
         Assert.Equal(2, MotionNodes());
         Assert.Equal(2, Player.GetSpecialtyLevel(speId));
         Assert.True(Node(UIPanelType.specialtyLevelUp, "panel_levelUp").activeSelf);
+        Click(Node(UIPanelType.specialtyLevelUp, "btn_close")); // shown once, not once per specialty award
+        Assert.Null(Panel(UIPanelType.specialtyLevelUp));
         Assert.Equal(0, Debug.ExceptionCount);
     }
 }

@@ -1,6 +1,6 @@
-// Stand-in for the game server: a small TCP server on loopback that speaks the client's frames
+// Stands in for the game server: a small TCP server on loopback that speaks the client's frames
 // (4-byte big-endian length of what follows, one zip flag byte: 0 plain, 1 gzip, then a protobuf.NetMsg).
-// It answers C_Ping, C_Login, the mail requests from a small in-memory mail list, and closes on C_Logout.
+// It answers C_Ping, C_Login, the mail list, fetch and delete requests from a small in-memory mail list, and closes on C_Logout.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -168,12 +168,6 @@ public class GameServer
                     foreach (var m in mMails)
                         list.Mails.Add(m.Clone());
                     return new NetMsg { SMailList = list };
-
-                case NetMsg.DataOneofCase.CReadMail:
-                    var read = FindMail(msg.CReadMail.Id);
-                    if (read == null) return null;
-                    read.Read = true;
-                    return new NetMsg { SMail = read.Clone() };
 
                 case NetMsg.DataOneofCase.CMailFetch:
                     var fetch = FindMail(msg.CMailFetch.Id);

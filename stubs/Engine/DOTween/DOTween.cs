@@ -1,4 +1,4 @@
-// Stands in for DOTween's static DOTween class: makes sequences and generic tweens, plays every live tween one frame at a time, kills them all.
+// Stands in for DOTween's static DOTween class: makes sequences and the alpha tween; the frame plays every live tween (ManualUpdate) and Frame.Reset kills them all.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -34,7 +34,7 @@ namespace DG.Tweening
         }
 
         /// <summary> Plays one frame of every tween that plays on its own; tweens made during it start on the next. </summary>
-        public static void ManualUpdate(float deltaTime, float unscaledDeltaTime)
+        internal static void ManualUpdate(float deltaTime)
         {
             foreach (Tween t in tweens.ToArray())
             {
@@ -44,17 +44,10 @@ namespace DG.Tweening
             tweens.RemoveAll(t => !t.active || t.isSequenced);
         }
 
-        public static int KillAll()
+        internal static void KillAll()
         {
-            int count = 0;
-            foreach (Tween t in tweens)
-            {
-                if (!t.active) continue;
-                t.active = false;
-                count++;
-            }
+            foreach (Tween t in tweens) t.active = false;
             tweens.Clear();
-            return count;
         }
     }
 }

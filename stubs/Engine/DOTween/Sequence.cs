@@ -63,20 +63,8 @@ namespace DG.Tweening
             entries.Insert(i, entry);
         }
 
-        internal override void Startup()
+        internal override void Apply(float position)
         {
-        }
-
-        internal override void Apply(float position, int loop)
-        {
-            if (loop != lastLoop && lastLoop >= 0)
-            {
-                foreach (Entry e in entries)
-                {
-                    e.Fired = false;
-                    if (e.Tween != null) e.Tween.completed = false;
-                }
-            }
             foreach (Entry e in entries.ToArray())
             {
                 if (!active) return;

@@ -6,16 +6,16 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
             return new Tweener(target, duration, () =>
             {
                 Vector3 from = target.position;
-                return r => target.position = Lerp(from, endValue, r, snapping);
+                return r => target.position = Lerp(from, endValue, r, false);
             });
         }
 
-        public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveX(this Transform target, float endValue, float duration)
         {
             return new Tweener(target, duration, () =>
             {
@@ -23,7 +23,7 @@ namespace DG.Tweening
                 return r =>
                 {
                     Vector3 p = target.position;
-                    p.x = Lerp(from, endValue, r, snapping);
+                    p.x = Lerp(from, endValue, r, false);
                     target.position = p;
                 };
             });
@@ -52,7 +52,7 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
             return new Tweener(target, duration, () =>
             {
@@ -60,13 +60,13 @@ namespace DG.Tweening
                 return r =>
                 {
                     Vector3 p = target.localPosition;
-                    p.x = Lerp(from, endValue, r, snapping);
+                    p.x = Lerp(from, endValue, r, false);
                     target.localPosition = p;
                 };
             });
         }
 
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
             return new Tweener(target, duration, () =>
             {
@@ -74,7 +74,7 @@ namespace DG.Tweening
                 return r =>
                 {
                     Vector3 p = target.localPosition;
-                    p.y = Lerp(from, endValue, r, snapping);
+                    p.y = Lerp(from, endValue, r, false);
                     target.localPosition = p;
                 };
             });

@@ -1,4 +1,4 @@
-// Stands in for DOTween's Tween: the base of tweeners and sequences: callbacks, loops, ease, playing, completing and killing.
+// Stands in for DOTween's Tween: the base of tweeners and sequences: callbacks, loops, ease, completing and killing.
 using System;
 
 namespace DG.Tweening
@@ -13,18 +13,15 @@ namespace DG.Tweening
         internal Ease ease = Ease.OutQuad;
         internal bool isSequenced;
         internal bool active = true;
-        internal bool playing = true;
-        internal bool started;
         internal bool completed;
         internal float elapsed;
-        internal int lastLoop = -1;
 
         /// <summary> Length of all loops; an infinite loop never ends. </summary>
         internal float FullDuration { get { return loops < 0 ? float.PositiveInfinity : duration * loops; } }
 
+        /// <summary> Tweens play from their creation, so this only hands the tween back. </summary>
         public Tween Play()
         {
-            playing = true;
             return this;
         }
 
@@ -42,11 +39,8 @@ namespace DG.Tweening
             active = false;
         }
 
-        /// <summary> Captures start values the first time the tween plays. </summary>
-        internal abstract void Startup();
-
         /// <summary> Sets the values at a position inside one loop. </summary>
-        internal abstract void Apply(float position, int loop);
+        internal abstract void Apply(float position);
 
         /// <summary> A tween whose target was destroyed stops. </summary>
         internal virtual bool TargetGone()
@@ -57,33 +51,14 @@ namespace DG.Tweening
         /// <summary> Moves to a time counted over all loops: values, onUpdate, and onComplete once at the end. </summary>
         internal void Goto(float time)
         {
-            if (!started)
-            {
-                started = true;
-                Startup();
-            }
             float full = FullDuration;
             if (time > full) time = full;
             if (time < 0) time = 0;
-            int loop;
             float position;
-            if (duration <= 0)
-            {
-                loop = 0;
-                position = 0;
-            }
-            else if (time >= full)
-            {
-                loop = loops - 1;
-                position = duration;
-            }
-            else
-            {
-                loop = (int)(time / duration);
-                position = time - loop * duration;
-            }
-            Apply(position, loop);
-            lastLoop = loop;
+            if (duration <= 0) position = 0;
+            else if (time >= full) position = duration;
+            else position = time % duration;
+            Apply(position);
             if (onUpdate != null) onUpdate();
             if (!completed && time >= full)
             {
@@ -95,7 +70,7 @@ namespace DG.Tweening
         /// <summary> One frame of a tween that plays on its own (not inside a sequence). </summary>
         internal void Step(float deltaTime)
         {
-            if (!active || !playing) return;
+            if (!active) return;
             if (TargetGone())
             {
                 active = false;

@@ -20,14 +20,10 @@ namespace DG.Tweening
             DOTween.Add(this);
         }
 
-        internal override void Startup()
-        {
-            setter = setup();
-        }
-
-        internal override void Apply(float position, int loop)
+        internal override void Apply(float position)
         {
             if (TargetGone()) return;
+            if (setter == null) setter = setup();
             float ratio = duration > 0 ? position / duration : 1;
             setter(Evaluate(ease, ratio));
         }

@@ -1,5 +1,4 @@
 // Stands in for Spine's AnimationState: plays animations by track, queues the next ones, raises Complete as time passes.
-using System;
 using System.Collections.Generic;
 
 namespace Spine
@@ -25,37 +24,18 @@ namespace Spine
         /// <summary> Plays the animation now on the track, dropping what was playing and queued there. </summary>
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            Animation animation = data.SkeletonData.FindAnimation(animationName);
-            if (animation == null) throw new ArgumentException("Animation not found: " + animationName, "animationName");
-            TrackEntry entry = new TrackEntry(trackIndex, animation, loop);
+            TrackEntry entry = new TrackEntry(data.SkeletonData.FindAnimation(animationName), loop);
             while (tracks.Count <= trackIndex) tracks.Add(null);
             tracks[trackIndex] = entry;
             return entry;
         }
 
-        /// <summary> Queues the animation after the track's last entry: delay is counted from that entry's start; 0 or less, from its end. </summary>
+        /// <summary> Queues the animation after the track's current entry, to start delay seconds after that entry's start (the game gives a delay > 0). </summary>
         public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
         {
-            TrackEntry last = GetCurrent(trackIndex);
-            if (last == null)
-            {
-                TrackEntry first = SetAnimation(trackIndex, animationName, loop);
-                first.delay = Math.Max(0, delay);
-                return first;
-            }
-            while (last.next != null) last = last.next;
-            Animation animation = data.SkeletonData.FindAnimation(animationName);
-            if (animation == null) throw new ArgumentException("Animation not found: " + animationName, "animationName");
-            TrackEntry entry = new TrackEntry(trackIndex, animation, loop);
-            if (delay <= 0)
-            {
-                float duration = last.Animation.duration;
-                if (last.loop && duration > 0) delay += duration * (1 + (int)(last.trackTime / duration));
-                else delay += Math.Max(duration, last.trackTime);
-                if (delay < 0) delay = 0;
-            }
+            TrackEntry entry = new TrackEntry(data.SkeletonData.FindAnimation(animationName), loop);
             entry.delay = delay;
-            last.next = entry;
+            GetCurrent(trackIndex).next = entry;
             return entry;
         }
 
@@ -75,7 +55,7 @@ namespace Spine
             pending.Clear();
         }
 
-        /// <summary> Moves every track on by delta seconds (times the state's and the entry's time scale), then raises the events. </summary>
+        /// <summary> Moves every track on by delta seconds (times the state's time scale), then raises the events. </summary>
         internal void Update(float delta)
         {
             delta *= TimeScale;
@@ -83,17 +63,8 @@ namespace Spine
             {
                 TrackEntry entry = tracks[i];
                 if (entry == null) continue;
-                float d = delta;
-                if (entry.delay > 0)
-                {
-                    // a first entry added with a delay waits before it plays
-                    entry.delay -= d;
-                    if (entry.delay > 0) continue;
-                    d = -entry.delay;
-                    entry.delay = 0;
-                }
                 float before = entry.trackTime;
-                entry.trackTime += d;
+                entry.trackTime += delta;
                 while (true)
                 {
                     QueueCompletes(entry, before, entry.trackTime);
@@ -101,7 +72,6 @@ namespace Spine
                     if (next == null || entry.trackTime < next.delay) break;
                     float over = entry.trackTime - next.delay;
                     entry.next = null;
-                    next.delay = 0;
                     next.trackTime = over;
                     tracks[i] = next;
                     entry = next;

@@ -1,13 +1,10 @@
-// Stands in for Spine's Attachment: a named image a slot can show.
+// Stands in for Spine's Attachment: a named image a slot can show (there is no image here).
 namespace Spine
 {
     public class Attachment
     {
-        internal readonly string name;
-
-        internal Attachment(string name)
+        internal Attachment()
         {
-            this.name = name;
         }
     }
 }

@@ -12,9 +12,7 @@ namespace Spine.Unity
         void Update()
         {
             if (SkeletonRenderer == null || string.IsNullOrEmpty(boneName)) return;
-            Bone bone = SkeletonRenderer.Skeleton.FindBone(boneName);
-            if (bone == null) return;
-            Vector3 pos = bone.GetWorldPosition(SkeletonRenderer.transform);
+            Vector3 pos = SkeletonRenderer.Skeleton.FindBone(boneName).GetWorldPosition(SkeletonRenderer.transform);
             pos.z = transform.position.z;
             transform.position = pos;
         }

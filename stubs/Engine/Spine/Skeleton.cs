@@ -8,7 +8,6 @@ namespace Spine
         private readonly SkeletonData data;
         private readonly Dictionary<string, Bone> bones = new Dictionary<string, Bone>();
         private readonly List<Slot> slots = new List<Slot>();
-        private Skin skin;
 
         public Skeleton(SkeletonData data)
         {
@@ -19,19 +18,13 @@ namespace Spine
 
         public bool FlipX { get; set; }
 
-        public Skin Skin
-        {
-            get { return skin; }
-            set { skin = value; }
-        }
+        public Skin Skin { get; set; }
 
         public Bone FindBone(string boneName)
         {
-            if (boneName == null) return null;
-            Bone bone;
-            if (!bones.TryGetValue(boneName, out bone))
+            if (!bones.TryGetValue(boneName, out Bone bone))
             {
-                bone = new Bone(boneName);
+                bone = new Bone();
                 bones.Add(boneName, bone);
             }
             return bone;
@@ -39,7 +32,6 @@ namespace Spine
 
         public int FindSlotIndex(string slotName)
         {
-            if (slotName == null) return -1;
             for (int i = 0; i < slots.Count; i++)
                 if (slots[i].name == slotName) return i;
             slots.Add(new Slot(slotName));
@@ -48,20 +40,18 @@ namespace Spine
 
         public Slot FindSlot(string slotName)
         {
-            int index = FindSlotIndex(slotName);
-            return index < 0 ? null : slots[index];
+            return slots[FindSlotIndex(slotName)];
         }
 
-        /// <summary> From the skin, else the default skin. </summary>
+        /// <summary> From the skin, else the default skin (made there on first look-up). </summary>
         public Attachment GetAttachment(string slotName, string attachmentName)
         {
             int slotIndex = FindSlotIndex(slotName);
-            if (slotIndex < 0 || attachmentName == null) return null;
-            Attachment attachment = skin == null ? null : skin.GetAttachment(slotIndex, attachmentName);
+            Attachment attachment = Skin == null ? null : Skin.GetAttachment(slotIndex, attachmentName);
             if (attachment == null) attachment = data.defaultSkin.GetAttachment(slotIndex, attachmentName);
             if (attachment == null)
             {
-                attachment = new Attachment(attachmentName);
+                attachment = new Attachment();
                 data.defaultSkin.SetAttachment(slotIndex, attachmentName, attachment);
             }
             return attachment;
@@ -69,9 +59,7 @@ namespace Spine
 
         public void SetAttachment(string slotName, string attachmentName)
         {
-            Slot slot = FindSlot(slotName);
-            if (slot == null) return;
-            slot.attachment = attachmentName == null ? null : GetAttachment(slotName, attachmentName);
+            FindSlot(slotName).attachment = GetAttachment(slotName, attachmentName);
         }
     }
 }

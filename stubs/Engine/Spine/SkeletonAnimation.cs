@@ -44,7 +44,6 @@ namespace Spine.Unity
 
         void Update()
         {
-            if (!valid) return;
             state.Update(Time.deltaTime * timeScale);
         }
     }

@@ -13,9 +13,7 @@ namespace Spine
 
         public Animation FindAnimation(string animationName)
         {
-            if (animationName == null) return null;
-            Animation animation;
-            if (!animations.TryGetValue(animationName, out animation))
+            if (!animations.TryGetValue(animationName, out Animation animation))
             {
                 animation = new Animation(animationName, AnimationDuration);
                 animations.Add(animationName, animation);

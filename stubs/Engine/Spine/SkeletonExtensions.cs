@@ -8,7 +8,7 @@ namespace Spine.Unity
         /// <summary> The bone's place in the scene (a bone of a skeleton without data sits at its origin). </summary>
         public static Vector3 GetWorldPosition(this Bone bone, Transform spineGameObjectTransform)
         {
-            return spineGameObjectTransform.TransformPoint(Vector3.zero);
+            return spineGameObjectTransform.position;
         }
 
         public static void SetColor(this Slot slot, Color color)

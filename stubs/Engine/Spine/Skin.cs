@@ -1,16 +1,14 @@
-// Stands in for Spine's Skin: a named set of attachments by slot index and attachment name.
+// Stands in for Spine's Skin: a set of attachments by slot index and attachment name (its name is not kept: nothing reads it).
 using System.Collections.Generic;
 
 namespace Spine
 {
     public class Skin
     {
-        private readonly string name;
         private readonly Dictionary<(int, string), Attachment> attachments = new Dictionary<(int, string), Attachment>();
 
         public Skin(string name)
         {
-            this.name = name;
         }
 
         public void SetAttachment(int slotIndex, string name, Attachment attachment)
@@ -27,8 +25,7 @@ namespace Spine
 
         internal Attachment GetAttachment(int slotIndex, string name)
         {
-            Attachment attachment;
-            attachments.TryGetValue((slotIndex, name), out attachment);
+            attachments.TryGetValue((slotIndex, name), out Attachment attachment);
             return attachment;
         }
     }

@@ -4,18 +4,17 @@ namespace Spine
     public class TrackEntry
     {
         private readonly Animation animation;
-        internal readonly int trackIndex;
         internal readonly bool loop;
         internal float trackTime;
+        // for a queued entry: seconds after the previous entry's start
         internal float delay;
         internal TrackEntry next;
 
         /// <summary> Raised when a non-looping entry reaches its end, and at the end of every loop of a looping one. </summary>
         public event AnimationState.TrackEntryDelegate Complete;
 
-        internal TrackEntry(int trackIndex, Animation animation, bool loop)
+        internal TrackEntry(Animation animation, bool loop)
         {
-            this.trackIndex = trackIndex;
             this.animation = animation;
             this.loop = loop;
         }

@@ -1,14 +1,11 @@
-// Stands in for UnityEngine.UI.Button: a clickable control whose onClick runs its listeners.
+// Stands in for UnityEngine.UI.Button: a clickable control whose onClick runs its listeners; it can be made non-interactable.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
-    public class Button : Selectable
+    public class Button : MonoBehaviour
     {
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
-
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+        public bool interactable = true;
+        public UnityEvent onClick = new UnityEvent();
     }
 }

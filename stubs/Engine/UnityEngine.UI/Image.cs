@@ -1,7 +1,7 @@
 // Stands in for UnityEngine.UI.Image: a UI sprite, with a fill amount for progress bars.
 namespace UnityEngine.UI
 {
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
         [SerializeField] private float m_FillAmount = 1f;

@@ -1,19 +1,14 @@
-// Stands in for UnityEngine.UI.Slider: a value between minValue and maxValue.
+// Stands in for UnityEngine.UI.Slider: a value between 0 and 1.
 namespace UnityEngine.UI
 {
-    public class Slider : Selectable
+    public class Slider : MonoBehaviour
     {
-        public float minValue = 0f;
-        public float maxValue = 1f;
         [SerializeField] private float m_Value;
 
         public float value
         {
             get { return m_Value; }
-            set
-            {
-                m_Value = Mathf.Clamp(value, minValue, maxValue);
-            }
+            set { m_Value = Mathf.Clamp01(value); }
         }
     }
 }

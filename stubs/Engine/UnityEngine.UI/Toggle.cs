@@ -3,14 +3,10 @@ using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
-    public class Toggle : Selectable
+    public class Toggle : MonoBehaviour
     {
-        public class ToggleEvent : UnityEvent<bool>
-        {
-        }
-
         [SerializeField] private bool m_IsOn = true;
-        public ToggleEvent onValueChanged = new ToggleEvent();
+        public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
 
         public bool isOn
         {

@@ -3,7 +3,6 @@
 // to the scene's active objects, as the SDK's UnitySendMessage does.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -19,7 +18,7 @@ namespace UnityEngine
         {
         }
 
-        public void Call(string methodName, params object[] args)
+        public void Call(string methodName)
         {
             if (this != Activity) throw new InvalidOperationException("java.lang.NoSuchMethodError: " + methodName);
             switch (methodName)
@@ -66,19 +65,7 @@ namespace UnityEngine
             {
                 if (!go.activeInHierarchy) continue;
                 foreach (Component c in go.components.ToArray())
-                {
-                    if (!(c is MonoBehaviour mb) || c.destroyed) continue;
-                    MethodInfo m = Lifecycle.FindMessage(c.GetType(), methodName, "");
-                    if (m == null) continue;
-                    try
-                    {
-                        m.Invoke(mb, m.GetParameters().Length == 0 ? null : new object[] { "" });
-                    }
-                    catch (TargetInvocationException e)
-                    {
-                        Debug.LogException(e.InnerException ?? e);
-                    }
-                }
+                    if (c is MonoBehaviour mb && !c.destroyed) Lifecycle.Call(mb, methodName);
             }
         }
 

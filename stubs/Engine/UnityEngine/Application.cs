@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Application: frame rate, network reachability, data paths, quit.
+// Stands in for UnityEngine.Application: frame rate, network reachability, data paths, quit (the player ends: no frame plays after it until Frame.Reset).
 using System;
 using System.IO;
 
@@ -28,16 +28,19 @@ namespace UnityEngine
             }
         }
 
+        // set by Quit: the player has ended
+        internal static bool HasQuit;
+
         public static void Quit()
         {
             Debug.Log("Application.Quit");
+            HasQuit = true;
         }
     }
 
     public enum NetworkReachability
     {
         NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2
     }
 }

@@ -1,5 +1,4 @@
 // Stands in for UnityEngine.Component: a part of a GameObject, with the GameObject's lookups.
-
 namespace UnityEngine
 {
     public class Component : Object

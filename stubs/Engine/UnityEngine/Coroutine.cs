@@ -1,109 +1,36 @@
-// Stands in for UnityEngine.Coroutine: a running IEnumerator of a MonoBehaviour, stepped by the frame (nested IEnumerators and Coroutines wait in place).
+// Stands in for UnityEngine.Coroutine: a running IEnumerator of a MonoBehaviour; each yield (the game's are "yield return null") resumes on the next frame.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator Root;
-        private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        private readonly IEnumerator routine;
         internal bool done;
-        private int resumeFrame;
-        private float resumeTime;
-        private bool atEndOfFrame;
-        private Coroutine waitFor;
+        // the frame from which it runs on
+        internal int resumeFrame;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            Root = routine;
-            stack.Push(routine);
+            this.routine = routine;
         }
 
-        internal void Stop()
-        {
-            done = true;
-            stack.Clear();
-        }
-
-        internal bool Ready(bool endOfFramePhase)
-        {
-            if (endOfFramePhase != atEndOfFrame || Time.frameCount < resumeFrame || Time.time < resumeTime) return false;
-            return waitFor == null || waitFor.done;
-        }
-
-        // runs the routine on to its next yield that waits
+        // runs the routine on to its next yield; an exception is logged and stops it, as in Unity
         internal void Step()
         {
-            while (!done)
+            try
             {
-                IEnumerator top = stack.Peek();
-                bool moved;
-                try
-                {
-                    moved = top.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    Stop();
-                    return;
-                }
-                if (done) return;
-                if (!moved)
-                {
-                    stack.Pop();
-                    if (stack.Count == 0) done = true;
-                    continue;
-                }
-                object y = top.Current;
-                resumeTime = 0f;
-                atEndOfFrame = false;
-                waitFor = null;
-                resumeFrame = Frame.NextFrame;
-                if (y is IEnumerator nested)
-                {
-                    stack.Push(nested);
-                    continue;
-                }
-                if (y is Coroutine other)
-                {
-                    if (other.done) continue;
-                    waitFor = other;
-                    resumeFrame = 0;
-                }
-                else if (y is WaitForSeconds wait)
-                {
-                    resumeTime = Time.time + wait.seconds;
-                }
-                else if (y is WaitForEndOfFrame)
-                {
-                    atEndOfFrame = true;
-                    if (Frame.InFrame && !Frame.InEndOfFrame) resumeFrame = Time.frameCount;
-                }
-                return;
+                done = !routine.MoveNext();
             }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                done = true;
+            }
+            resumeFrame = Time.frameCount + 1;
         }
-    }
-
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float seconds;
-
-        public WaitForSeconds(float seconds)
-        {
-            this.seconds = seconds;
-        }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
     }
 }

@@ -13,9 +13,8 @@ namespace UnityEngine
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly List<Object> pendingDestroys = new List<Object>();
         private static float fixedTimeLeft;
-        // inside Play, until its end-of-frame phase
-        internal static bool InFrame;
-        internal static bool InEndOfFrame;
+        // inside Play: a Destroy waits for the end of the frame
+        private static bool inFrame;
 
         #region scene
         internal static void AddRoot(GameObject go)
@@ -42,8 +41,7 @@ namespace UnityEngine
         internal static List<GameObject> SceneObjects()
         {
             List<GameObject> list = new List<GameObject>();
-            foreach (GameObject root in roots.ToArray())
-                if (!root.isAsset && !root.destroyed) AddTree(root, list);
+            foreach (GameObject root in roots.ToArray()) AddTree(root, list);
             return list;
         }
 
@@ -60,11 +58,11 @@ namespace UnityEngine
         #endregion
 
         #region play
-        /// <summary>Plays one frame of deltaTime seconds: pending Starts, FixedUpdate, Update, coroutines, tweens, end of frame.</summary>
+        /// <summary>Plays one frame of deltaTime seconds: pending Starts, ad answers, FixedUpdate, Update, coroutines, tweens, then the destroys asked for.</summary>
         public static void Play(float deltaTime)
         {
-            InFrame = true;
-            InEndOfFrame = false;
+            if (Application.HasQuit) return; // the player has ended
+            inFrame = true;
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             Time.frameCount++;
@@ -82,22 +80,19 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
 
             RunAll("Update");
-            StepCoroutines(false);
+            StepCoroutines();
             try
             {
-                DG.Tweening.DOTween.ManualUpdate(deltaTime, deltaTime);
+                DG.Tweening.DOTween.ManualUpdate(deltaTime);
             }
             catch (Exception e)
             {
                 Debug.LogException(e); // a tween callback that throws, logged as DOTween does
             }
 
-            InEndOfFrame = true;
-            StepCoroutines(true);
             foreach (Object o in pendingDestroys.ToArray()) DestroyNow(o);
             pendingDestroys.Clear();
-            InFrame = false;
-            InEndOfFrame = false;
+            inFrame = false;
         }
 
         private static void RunStarts()
@@ -128,8 +123,8 @@ namespace UnityEngine
         /// <summary>Empties the scene: destroys every object, drops pending Starts, coroutines and tweens, Time back to 0, Resources registrations and the ad bridge cleared.</summary>
         public static void Reset()
         {
-            InFrame = false;
-            InEndOfFrame = false;
+            inFrame = false;
+            Application.HasQuit = false;
             foreach (GameObject go in roots.ToArray()) DestroyNow(go);
             roots.Clear();
             behaviours.Clear();
@@ -147,12 +142,6 @@ namespace UnityEngine
         #endregion
 
         #region coroutines
-        // the frame in which "yield return null" resumes
-        internal static int NextFrame
-        {
-            get { return Time.frameCount + 1; }
-        }
-
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             Coroutine co = new Coroutine(owner, routine);
@@ -161,18 +150,17 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (Coroutine co in coroutines.ToArray())
-                if (co.owner == owner && (routine == null || co.Root == routine)) co.Stop();
+            foreach (Coroutine co in coroutines)
+                if (co.owner == owner) co.done = true;
         }
 
-        private static void StepCoroutines(bool endOfFrame)
+        private static void StepCoroutines()
         {
             foreach (Coroutine co in coroutines.ToArray())
             {
-                if (co.done || co.owner.destroyed) co.Stop();
-                else if (co.Ready(endOfFrame)) co.Step();
+                if (!co.done && Time.frameCount >= co.resumeFrame) co.Step();
                 if (co.done) coroutines.Remove(co);
             }
         }
@@ -182,7 +170,7 @@ namespace UnityEngine
         internal static void Destroy(Object obj)
         {
             if (ReferenceEquals(obj, null)) return;
-            if (InFrame)
+            if (inFrame)
             {
                 if (!pendingDestroys.Contains(obj)) pendingDestroys.Add(obj);
             }
@@ -224,7 +212,7 @@ namespace UnityEngine
             if (c is Behaviour b)
             {
                 if (b.awoken) Lifecycle.Call(b, "OnDestroy");
-                if (b is MonoBehaviour mb) StopCoroutines(mb, null);
+                if (b is MonoBehaviour mb) StopCoroutines(mb);
                 behaviours.Remove(b);
                 pendingStarts.Remove(b);
             }

@@ -11,7 +11,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal Transform trans;
         internal bool active = true;
-        // a prefab held by Resources (a test registration) or a copy under construction: not part of the scene
+        // a prefab held by Resources (a test registration): not part of the scene
         internal bool isAsset;
 
         public GameObject(string name)
@@ -52,7 +52,7 @@ namespace UnityEngine
 
         public bool activeInHierarchy
         {
-            get { return active && (trans == null || trans.parent == null || trans.parent.gameObject.activeInHierarchy); }
+            get { return active && (trans.parent == null || trans.parent.gameObject.activeInHierarchy); }
         }
 
         internal bool InScene
@@ -97,7 +97,7 @@ namespace UnityEngine
                 if (componentType == typeof(RectTransform)) return trans;
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
+                if (GetComponent(req.type) == null) AddComponent(req.type);
             Component c = (Component)Activator.CreateInstance(componentType, true);
             Attach(c);
             if (c is Behaviour b) Lifecycle.Added(b);
@@ -116,14 +116,6 @@ namespace UnityEngine
             foreach (Component c in components)
                 if (type.IsInstanceOfType(c)) return c;
             return null;
-        }
-
-        public T[] GetComponents<T>()
-        {
-            List<T> list = new List<T>();
-            foreach (Component c in components)
-                if (c is T t) list.Add(t);
-            return list.ToArray();
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -147,42 +139,30 @@ namespace UnityEngine
             foreach (Transform child in go.trans.children.ToArray())
                 Collect(child.gameObject, includeInactive, list);
         }
-
         #endregion
 
         #region messages
+        // calls the method of that name on the object's scripts; a receiver's exception reaches the caller
         public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
             foreach (Component c in components.ToArray())
             {
                 if (!(c is MonoBehaviour mb) || c.destroyed) continue;
-                MethodInfo m = Lifecycle.FindMessage(c.GetType(), methodName, value);
+                MethodInfo m = Lifecycle.Find(c.GetType(), methodName);
                 if (m == null) continue;
                 received = true;
                 try
                 {
-                    m.Invoke(mb, m.GetParameters().Length == 0 ? null : new object[] { value });
+                    m.Invoke(mb, null);
                 }
                 catch (TargetInvocationException e) when (e.InnerException != null)
                 {
                     ExceptionDispatchInfo.Capture(e.InnerException).Throw();
                 }
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
         #endregion
-    }
-
-    public enum SendMessageOptions
-    {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1
     }
 }

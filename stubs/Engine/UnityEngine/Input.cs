@@ -15,20 +15,4 @@ namespace UnityEngine
             get { return none; }
         }
     }
-
-    public struct Touch
-    {
-        public TouchPhase phase { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-    }
-
-    public enum TouchPhase
-    {
-        Began = 0,
-        Moved = 1,
-        Stationary = 2,
-        Ended = 3,
-        Canceled = 4
-    }
 }

@@ -1,6 +1,5 @@
-// Stands in for the engine's calling of script magic methods (Awake, Start, Update, FixedUpdate, OnDestroy), found by name as Unity does.
+// Stands in for the engine's calling of script magic methods (Awake, Start, Update, FixedUpdate, OnDestroy) and messages, found by name as Unity does.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -11,6 +10,7 @@ namespace UnityEngine
         private const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         private static readonly Dictionary<(Type, string), MethodInfo> cache = new Dictionary<(Type, string), MethodInfo>();
 
+        // the script's method of that name with no parameter, or null
         internal static MethodInfo Find(Type type, string name)
         {
             if (cache.TryGetValue((type, name), out MethodInfo found)) return found;
@@ -19,25 +19,8 @@ namespace UnityEngine
                 found = t.GetMethod(name, Flags, null, Type.EmptyTypes, null);
                 if (found != null) break;
             }
-            if (!typeof(MonoBehaviour).IsAssignableFrom(type)) found = null;
             cache[(type, name)] = found;
             return found;
-        }
-
-        // a method for SendMessage: no parameter, or one that takes the value
-        internal static MethodInfo FindMessage(Type type, string name, object value)
-        {
-            for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-            {
-                foreach (MethodInfo m in t.GetMethods(Flags))
-                {
-                    if (m.Name != name) continue;
-                    ParameterInfo[] ps = m.GetParameters();
-                    if (ps.Length == 0) return m;
-                    if (ps.Length == 1 && (value == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(value))) return m;
-                }
-            }
-            return null;
         }
 
         // calls a magic method if the script has one; an exception is logged and the frame goes on, as in Unity
@@ -47,9 +30,7 @@ namespace UnityEngine
             if (m == null) return;
             try
             {
-                object result = m.Invoke(b, null);
-                if (result is IEnumerator routine && b is MonoBehaviour mb)
-                    mb.StartCoroutine(routine);
+                m.Invoke(b, null);
             }
             catch (TargetInvocationException e)
             {
@@ -85,15 +66,12 @@ namespace UnityEngine
                 if (child.gameObject.activeSelf) Activate(child.gameObject);
         }
 
-        // the GameObject has just become inactive in the hierarchy
+        // the GameObject has just become inactive in the hierarchy: its scripts' coroutines stop, as in Unity
         internal static void Deactivate(GameObject go)
         {
-            foreach (Component c in go.components.ToArray())
-            {
-                if (!(c is Behaviour b) || !b.awoken) continue;
-                if (b is MonoBehaviour mb) Frame.StopCoroutines(mb, null);
-            }
-            foreach (Transform child in go.transform.children.ToArray())
+            foreach (Component c in go.components)
+                if (c is MonoBehaviour mb) Frame.StopCoroutines(mb);
+            foreach (Transform child in go.transform.children)
                 if (child.gameObject.activeSelf) Deactivate(child.gameObject);
         }
     }

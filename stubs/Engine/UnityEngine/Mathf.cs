@@ -5,17 +5,11 @@ namespace UnityEngine
 {
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
-        public const float Deg2Rad = PI / 180f;
+        public const float Deg2Rad = (float)Math.PI / 180f;
 
         public static float Abs(float f)
         {
             return Math.Abs(f);
-        }
-
-        public static float Clamp(float value, float min, float max)
-        {
-            return value < min ? min : value > max ? max : value;
         }
 
         public static int Clamp(int value, int min, int max)
@@ -25,7 +19,7 @@ namespace UnityEngine
 
         public static float Clamp01(float value)
         {
-            return Clamp(value, 0f, 1f);
+            return value < 0f ? 0f : value > 1f ? 1f : value;
         }
     }
 }

@@ -14,15 +14,5 @@ namespace UnityEngine
             }
             return Frame.StartCoroutine(this, routine);
         }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.Stop();
-        }
-
-        public void StopAllCoroutines()
-        {
-            Frame.StopCoroutines(this, null);
-        }
     }
 }

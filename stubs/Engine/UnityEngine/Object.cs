@@ -1,6 +1,4 @@
 // Stands in for UnityEngine.Object: name, Instantiate (copies a GameObject tree), Destroy, Unity's "destroyed equals null".
-using System;
-
 namespace UnityEngine
 {
     public class Object
@@ -12,11 +10,6 @@ namespace UnityEngine
         {
             get { return objName; }
             set { objName = value; }
-        }
-
-        public override string ToString()
-        {
-            return name + " (" + GetType().FullName + ")";
         }
 
         #region null semantics
@@ -37,11 +30,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object o)
-        {
-            return !IsNull(o);
-        }
-
         public override bool Equals(object other)
         {
             if (other == null) return IsNull(this);
@@ -55,14 +43,14 @@ namespace UnityEngine
         #endregion
 
         #region Instantiate
-        public static T Instantiate<T>(T original) where T : Object
+        public static GameObject Instantiate(GameObject original)
         {
-            return (T)Cloner.Clone(original, null);
+            return Cloner.Clone(original, null);
         }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        public static GameObject Instantiate(GameObject original, Transform parent)
         {
-            return (T)Cloner.Clone(original, parent);
+            return Cloner.Clone(original, parent);
         }
         #endregion
 

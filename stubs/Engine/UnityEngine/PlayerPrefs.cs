@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.PlayerPrefs: keys kept in <persistentDataPath>/PlayerPrefs.txt, read on first use, written on every change.
+// Stands in for UnityEngine.PlayerPrefs: string keys kept in <persistentDataPath>/PlayerPrefs.txt (JSON), read on first use, written on every change.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -7,93 +7,54 @@ namespace UnityEngine
 {
     public static class PlayerPrefs
     {
-        private sealed class Store
-        {
-            public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
-            public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
-        }
-
-        private static Store store;
+        private static Dictionary<string, string> store;
 
         private static string FilePath
         {
             get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); }
         }
 
-        private static Store Data
+        private static Dictionary<string, string> Data
         {
             get
             {
                 if (store == null)
-                    store = File.Exists(FilePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(FilePath)) : new Store();
+                    store = File.Exists(FilePath) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath)) : new Dictionary<string, string>();
                 return store;
             }
         }
 
-        public static void Save()
+        private static void Save()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
             File.WriteAllText(FilePath, JsonSerializer.Serialize(Data));
         }
 
-        private static void Remove(string key)
-        {
-            Data.ints.Remove(key);
-            Data.floats.Remove(key);
-            Data.strings.Remove(key);
-        }
-
-        public static void SetInt(string key, int value)
-        {
-            Remove(key);
-            Data.ints[key] = value;
-            Save();
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Remove(key);
-            Data.floats[key] = value;
-            Save();
-        }
-
         public static void SetString(string key, string value)
         {
-            Remove(key);
-            Data.strings[key] = value;
+            Data[key] = value;
             Save();
         }
 
-        public static int GetInt(string key, int defaultValue = 0)
+        public static string GetString(string key)
         {
-            return Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Data.floats.TryGetValue(key, out float v) ? v : defaultValue;
-        }
-
-        public static string GetString(string key, string defaultValue = "")
-        {
-            return Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
+            return Data.TryGetValue(key, out string v) ? v : "";
         }
 
         public static bool HasKey(string key)
         {
-            return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
+            return Data.ContainsKey(key);
         }
 
         public static void DeleteKey(string key)
         {
-            Remove(key);
+            Data.Remove(key);
             Save();
         }
 
         public static void DeleteAll()
         {
-            store = new Store();
+            store = new Dictionary<string, string>();
             Save();
         }
     }

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Random: Range with Unity's rules (int: max exclusive; float: max inclusive) and value.
+// Stands in for UnityEngine.Random: Range with Unity's rules (int: max exclusive; float: max inclusive).
 namespace UnityEngine
 {
     public static class Random

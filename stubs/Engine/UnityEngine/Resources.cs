@@ -1,51 +1,32 @@
-// Stands in for UnityEngine.Resources: text files under <output>/Resources load as TextAssets, art as blank placeholders, test-registered prefabs as themselves; anything else is null.
+// Stands in for UnityEngine.Resources: Load(path) gives the prefab a test registered at that path; Load<T>(path) a text file under
+// <output>/Resources as a TextAsset, any other asset (art, sound: not in the repository) as a blank one of the asked type.
 using System;
 using System.Collections.Generic;
 using System.IO;
-using UnityEngine.U2D;
 
 namespace UnityEngine
 {
     public static class Resources
     {
-        private static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
-        private static readonly Dictionary<(Type, string), Object> placeholders = new Dictionary<(Type, string), Object>();
+        private static readonly Dictionary<string, GameObject> registered = new Dictionary<string, GameObject>();
 
+        // the game loads its prefabs this way
         public static Object Load(string path)
         {
-            return Load(path, typeof(Object));
+            registered.TryGetValue(path, out GameObject prefab);
+            return prefab;
         }
 
         public static T Load<T>(string path) where T : Object
         {
-            return Load(path, typeof(T)) as T;
-        }
-
-        public static Object Load(string path, Type systemTypeInstance)
-        {
-            if (registered.TryGetValue(path, out Object asset))
-                return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
-
-            if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(TextAsset))
+            if (typeof(T) == typeof(TextAsset))
             {
                 string file = FindFile(path);
-                if (file != null) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
-                return null;
+                return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) } as T;
             }
-
-            // the art is not in the repository: a blank asset of the asked type stands in for it
-            if (systemTypeInstance == typeof(Sprite) || systemTypeInstance == typeof(SpriteAtlas)
-                || systemTypeInstance == typeof(AudioClip) || systemTypeInstance == typeof(Material))
-            {
-                if (!placeholders.TryGetValue((systemTypeInstance, path), out Object blank))
-                {
-                    blank = (Object)Activator.CreateInstance(systemTypeInstance, true);
-                    blank.name = Path.GetFileName(path);
-                    placeholders[(systemTypeInstance, path)] = blank;
-                }
-                return blank;
-            }
-            return null;
+            T blank = (T)Activator.CreateInstance(typeof(T), true);
+            blank.name = Path.GetFileName(path);
+            return blank;
         }
 
         private static string FindFile(string path)
@@ -59,15 +40,12 @@ namespace UnityEngine
         }
 
         /// <summary>Test-only: stands in for a prefab the editor would hold at this path. A registered GameObject leaves the scene (a prefab is not in it).</summary>
-        public static void Register(string path, Object asset)
+        public static void Register(string path, GameObject prefab)
         {
-            if (asset is GameObject go)
-            {
-                go.isAsset = true;
-                if (go.transform.parent != null) go.transform.SetParent(null, false);
-                Frame.RemoveRoot(go);
-            }
-            registered[path] = asset;
+            prefab.isAsset = true;
+            if (prefab.transform.parent != null) prefab.transform.SetParent(null, false);
+            Frame.RemoveRoot(prefab);
+            registered[path] = prefab;
         }
 
         internal static void ClearRegistered()

@@ -1,10 +1,9 @@
-// Stands in for UnityEngine.SpriteRenderer: draws a sprite with a colour, optionally flipped.
+// Stands in for UnityEngine.SpriteRenderer: draws a sprite, optionally flipped.
 namespace UnityEngine
 {
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite;
-        public Color color = Color.white;
         public bool flipX;
     }
 }

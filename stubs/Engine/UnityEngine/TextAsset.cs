@@ -1,25 +1,18 @@
 // Stands in for UnityEngine.TextAsset: a text file loaded from Resources.
-using System.Text;
-
 namespace UnityEngine
 {
     public sealed class TextAsset : Object
     {
-        private readonly byte[] data;
+        private readonly string content;
 
-        internal TextAsset(byte[] bytes)
+        internal TextAsset(string text)
         {
-            data = bytes;
+            content = text;
         }
 
         public string text
         {
-            get { return Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); }
-        }
-
-        public byte[] bytes
-        {
-            get { return data; }
+            get { return content; }
         }
     }
 }
