@@ -361,6 +361,7 @@ public class Panel_Main : BasePanel
 				else
 				{
 					PlayAwardAction_Specialty(award.posStart, award.awardData.itemId, levelUpSpecialties);
+					levelUpSpecialties = null;
 				}
 			}
 		}
@@ -490,6 +491,7 @@ public class Panel_Main : BasePanel
 
 	void OnNewMap()
 	{
+		if(MapLevelLib.GetRtById(curBarId) == null) SetBar(MapLevelLib.GetNewestMapRt().ID); // same scene: the old map is gone, its bar now runs the new one
 	}
 	#endregion
 	#region 点击事件
