@@ -4,6 +4,7 @@ using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestWorld;
 
 [Collection("Game")]
 public class FishingTests
@@ -11,14 +12,11 @@ public class FishingTests
     #region helpers
     static DataRt_Player Player => GameManager.M_DataRt.PlayerData;
     static Contral_Fishing Fishing => GameManager.M_Main.FishingContral;
-    static BasePanel Panel(UIPanelType type) => GameManager.M_UI.GetPanel(type);
     static List<long> Pool => TestWorld.GetField<List<long>>(Fishing, "fishPool");
 
     static void Click(UIPanelType type, string node)
     {
-        Button button = Panel(type).GetNode(node).GetComponent<Button>();
-        Assert.True(button.interactable, node + " is not interactable");
-        button.onClick.Invoke();
+        TestWorld.Click(Node(type, node));
     }
 
     // the game with the guide skipped, the ad loaded and the fishing scene registered

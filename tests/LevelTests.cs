@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestWorld;
 
 // Jobs 6 and 7 as a player meets them: the map-through, map and "more" panels; the role level-up button and panel.
 [Collection("Game")]
@@ -9,17 +10,6 @@ public class LevelTests
 {
     #region helpers
     static DataRt_Player Player => GameManager.M_DataRt.PlayerData;
-
-    static BasePanel Panel(UIPanelType type) => GameManager.M_UI.GetPanel(type);
-
-    static GameObject Node(UIPanelType type, string name) => Panel(type).GetNode(name);
-
-    static void Click(GameObject go)
-    {
-        Button button = go.GetComponent<Button>();
-        Assert.True(button.interactable, go.name + " is not interactable");
-        button.onClick.Invoke();
-    }
 
     // a new game, guide skipped, ad loaded; returns the rewards paid at once (sales pay with refreshMoneyAtonce false)
     static List<long> StartGame()

@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestWorld;
 
 [Collection("Game")]
 public class UiTests
@@ -10,17 +11,6 @@ public class UiTests
     #region helpers
     static void Play(float seconds) => TestWorld.Play(seconds);
 
-    static BasePanel Panel(UIPanelType type) => GameManager.M_UI.GetPanel(type);
-
-    static GameObject Node(UIPanelType type, string name) => Panel(type).GetNode(name);
-
-    // a tap on an interactable button
-    static void Click(GameObject go)
-    {
-        Button button = go.GetComponent<Button>();
-        Assert.True(button.interactable, go.name + " is not interactable");
-        button.onClick.Invoke();
-    }
 
     static DataRt_Player Player => GameManager.M_DataRt.PlayerData;
 
