@@ -9,10 +9,6 @@ public class AchievementLib
     public class Entry
     {
         [XmlAttribute] public string ID;
-        [XmlAttribute] public string Name;
-        [XmlAttribute] public long Target;
-        [XmlAttribute] public string RewardId;
-        [XmlAttribute] public long RewardAmount;
     }
 
     [XmlElement("achievement")] public List<Entry> entries = new List<Entry>();
@@ -28,9 +24,4 @@ public class AchievementLib
             entryDict[e.ID] = e;
         }
     }
-
-    /// <summary>
-    /// id - 条目
-    /// </summary>
-    public static Dictionary<string, Entry> Entries { get { return entryDict; } }
 }

@@ -32,7 +32,7 @@ public class AwardLib
 
     public static RepeatedField<AwardProto> GetAwardListById(string id)
     {
-        if (id != null && awardLists.ContainsKey(id)) return awardLists[id];
+        if (awardLists.ContainsKey(id)) return awardLists[id];
         return null;
     }
 

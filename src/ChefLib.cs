@@ -22,7 +22,7 @@ public class ChefLib
 
     public static ChefProto GetProtoById(string id)
     {
-        if (id != null && protoDict.ContainsKey(id)) return protoDict[id];
+        if (protoDict.ContainsKey(id)) return protoDict[id];
         return null;
     }
 }

@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 public class ChefProto
 {
     [XmlAttribute] public string ID;
-    [XmlAttribute] public string Name;
     /// <summary>
     /// 预制件名
     /// </summary>

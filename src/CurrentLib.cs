@@ -22,7 +22,7 @@ public class CurrentLib
 
     public static CurrentProto GetProtoById(string id)
     {
-        if (id != null && protoDict.ContainsKey(id)) return protoDict[id];
+        if (protoDict.ContainsKey(id)) return protoDict[id];
         return null;
     }
 }

@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 public class CurrentProto
 {
     [XmlAttribute] public string ID;
-    [XmlAttribute] public string Name;
     /// <summary>
     /// ui图集中的图标名
     /// </summary>

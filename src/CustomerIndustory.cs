@@ -18,7 +18,7 @@ public class CustomerIndustory : MonoBehaviour
         GameObject talkBox = GameManager.M_Prefab.NewOrderCanvas(uiParent);
         role.SetTalkBox(talkBox);
 
-        DataRt_Customer customer = new DataRt_Customer(customerId, type, role);
+        DataRt_Customer customer = new DataRt_Customer(customerId, role);
         GameManager.M_Database.Lib_Customers.AddCustomer(customer);
         return customer;
     }

@@ -34,7 +34,7 @@ public class CustomerLib
 
     public static CustomerProto GetProtoById(string id)
     {
-        if (id != null && protoDict.ContainsKey(id)) return protoDict[id];
+        if (protoDict.ContainsKey(id)) return protoDict[id];
         return null;
     }
 
@@ -51,7 +51,7 @@ public class CustomerLib
         int rnd = UnityEngine.Random.Range(0, total);
         foreach (DropProto d in dropList)
         {
-            if (rnd < d.Weight) return d.CurrentID ?? string.Empty;
+            if (rnd < d.Weight) return d.CurrentID;
             rnd -= d.Weight;
         }
         return string.Empty;

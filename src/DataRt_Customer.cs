@@ -23,7 +23,6 @@ public class DataRt_Customer
 
     private long id;
     private string protoId;
-    private CustomerType type;
     private Probe_Helper_Role role;
     private float eatTime = 0;
     private float waitTime = 0;
@@ -32,8 +31,6 @@ public class DataRt_Customer
     #region Properties
     public long ID { get { return id; } }
     public long BarID { get; set; }
-    public string ProtoID { get { return protoId; } }
-    public CustomerType Type { get { return type; } }
     public Probe_Helper_Role Role { get { return role; } }
     public CustomerState State { get; set; }
     public CustomerProto ProtoData { get { return CustomerLib.GetProtoById(protoId); } }
@@ -45,11 +42,10 @@ public class DataRt_Customer
     public Vector3 HeadPos { get { return role.GetTalkBoxPos(); } }
     #endregion
 
-    public DataRt_Customer(string protoId, CustomerType type, Probe_Helper_Role role)
+    public DataRt_Customer(string protoId, Probe_Helper_Role role)
     {
         id = Util_Normal.makeID();
         this.protoId = protoId;
-        this.type = type;
         this.role = role;
         State = CustomerState.none;
         SeatNumber = -1;

@@ -6,13 +6,11 @@ using UnityEngine.Events;
 /// </summary>
 public class DataRt_Drop
 {
-    private long id;
     private GameObject drop;
     private string currentId;
     private long amount;
     private float dropTime;
 
-    public long ID { get { return id; } }
     public GameObject Drop { get { return drop; } }
     public string CurrentID { get { return currentId; } }
     public long Amount { get { return amount; } }
@@ -21,7 +19,6 @@ public class DataRt_Drop
 
     public DataRt_Drop(GameObject drop, string currentId, long amount)
     {
-        id = Util_Normal.makeID();
         this.drop = drop;
         this.currentId = currentId;
         this.amount = amount;

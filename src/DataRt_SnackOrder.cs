@@ -42,7 +42,6 @@ public class DataRt_SnackOrder
     public int StoveIndex { get; set; }
     public OrderType Type { get { return type; } }
     public OrderState State { get; set; }
-    public string DishID { get { return dishId; } }
     public int DishLevel { get { return dishLevel; } }
     public float CookProcess { get { return cookProcess; } }
     public Probe_Helper_Order OrderHelp { get { return orderHelp; } }

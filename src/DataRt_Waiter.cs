@@ -57,9 +57,7 @@ public class DataRt_Waiter
     /// <summary> 移动速度 </summary>
     public void SetSpeed(float speed)
     {
-        WayFinding wf = role.GetComponent<WayFinding>();
-        if (wf == null) wf = role.gameObject.AddComponent<WayFinding>();
-        wf.SetSpeed(speed);
+        role.GetComponent<WayFinding>().SetSpeed(speed);
     }
 
     /// <summary> 动作速度（动画与点单、清理用时） </summary>

@@ -30,7 +30,7 @@ public class DishesLib
 
     public static DishesProto GetProtoById(string id)
     {
-        if (id != null && protoDict.ContainsKey(id)) return protoDict[id];
+        if (protoDict.ContainsKey(id)) return protoDict[id];
         return null;
     }
 }

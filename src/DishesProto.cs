@@ -17,7 +17,6 @@ public class DishesProto
     }
 
     [XmlAttribute] public string ID;
-    [XmlAttribute] public string Name;
     [XmlAttribute] public int UnlockCost;
     /// <summary>
     /// 第i项为第i+1级

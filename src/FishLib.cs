@@ -40,7 +40,7 @@ public class FishLib
 
     public static FishShadowProto GetProtoById(string id)
     {
-        if (id != null && protoDict.ContainsKey(id)) return protoDict[id];
+        if (protoDict.ContainsKey(id)) return protoDict[id];
         return null;
     }
 }

@@ -48,7 +48,7 @@ public class MapLevelLib
 
     public static MapLevelProto GetProtoById(string id)
     {
-        if (id != null && protoDict.ContainsKey(id)) return protoDict[id];
+        if (protoDict.ContainsKey(id)) return protoDict[id];
         return null;
     }
 

@@ -9,8 +9,6 @@ public class OnEventLib
     public class Entry
     {
         [XmlAttribute] public string ID;
-        [XmlAttribute] public string Trigger;
-        [XmlAttribute] public string Param;
     }
 
     [XmlElement("event")] public List<Entry> entries = new List<Entry>();
@@ -26,9 +24,4 @@ public class OnEventLib
             entryDict[e.ID] = e;
         }
     }
-
-    /// <summary>
-    /// id - 条目
-    /// </summary>
-    public static Dictionary<string, Entry> Entries { get { return entryDict; } }
 }

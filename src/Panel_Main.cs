@@ -491,7 +491,7 @@ public class Panel_Main : BasePanel
 
 	void OnNewMap()
 	{
-		if(MapLevelLib.GetRtById(curBarId) == null) SetBar(MapLevelLib.GetNewestMapRt().ID); // same scene: the old map is gone, its bar now runs the new one
+		if(MapLevelLib.GetRtById(curBarId) == null) SetBar(MapLevelLib.GetNewestMapRt().ID); // 同场景：旧地图已删除，店铺改跑新地图
 	}
 	#endregion
 	#region 点击事件

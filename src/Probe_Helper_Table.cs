@@ -40,7 +40,6 @@ public class Probe_Helper_Table : MonoBehaviour
     /// <summary> 加速特效 </summary>
     [SerializeField] GameObject _speedUpEffect;
 
-    private bool isLocked = false;
     private int sortingOrder = 0;
     private WorldUI_Canvas_Process processCanvas;
     private WorldUI_Canvas_NumTip numTipCanvas;
@@ -51,7 +50,6 @@ public class Probe_Helper_Table : MonoBehaviour
     public List<GameObject> Seats { get { return _seats; } }
     public List<Transform> DishPoses { get { return _dishPoses; } }
     public List<Transform> OrderPoses { get { return _orderPoses; } }
-    public bool IsLocked { get { return isLocked; } }
 
     private WorldUI_Canvas_Process ProcessCanvas
     {
@@ -170,7 +168,6 @@ public class Probe_Helper_Table : MonoBehaviour
     #region 解锁
     public void SetTableLock(bool lockState)
     {
-        isLocked = lockState;
         if (_lockNode != null) _lockNode.SetActive(lockState);
     }
     /// <summary>

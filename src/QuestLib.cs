@@ -9,9 +9,6 @@ public class QuestLib
     public class Entry
     {
         [XmlAttribute] public string ID;
-        [XmlAttribute] public string Name;
-        [XmlAttribute] public long Target;
-        [XmlAttribute] public long Reward;
     }
 
     [XmlElement("quest")] public List<Entry> entries = new List<Entry>();
@@ -27,9 +24,4 @@ public class QuestLib
             entryDict[e.ID] = e;
         }
     }
-
-    /// <summary>
-    /// id - 条目
-    /// </summary>
-    public static Dictionary<string, Entry> Entries { get { return entryDict; } }
 }

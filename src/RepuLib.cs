@@ -9,8 +9,6 @@ public class RepuLib
     public class Entry
     {
         [XmlAttribute] public string ID;
-        [XmlAttribute] public int Level;
-        [XmlAttribute] public long Value;
     }
 
     [XmlElement("reputation")] public List<Entry> entries = new List<Entry>();
@@ -26,9 +24,4 @@ public class RepuLib
             entryDict[e.ID] = e;
         }
     }
-
-    /// <summary>
-    /// id - 条目
-    /// </summary>
-    public static Dictionary<string, Entry> Entries { get { return entryDict; } }
 }

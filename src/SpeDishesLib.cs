@@ -38,13 +38,13 @@ public class SpeDishesLib
 
     public static SpeDishesProto GetProtoById(string id)
     {
-        if (id != null && protoDict.ContainsKey(id)) return protoDict[id];
+        if (protoDict.ContainsKey(id)) return protoDict[id];
         return null;
     }
 
     public static SpeDishesGroupProto GetDishGroupById(string id)
     {
-        if (id != null && groupDict.ContainsKey(id)) return groupDict[id];
+        if (groupDict.ContainsKey(id)) return groupDict[id];
         return null;
     }
 }

@@ -31,7 +31,7 @@ public class StringLib
     /// </summary>
     public static string GetString(string id)
     {
-        if (id != null && stringDict.ContainsKey(id)) return stringDict[id];
+        if (stringDict.ContainsKey(id)) return stringDict[id];
         return id;
     }
 }

@@ -28,7 +28,6 @@ public class UIManager
 
     public void PushPanel(UIPanelType type, ref BasePanel panel)
     {
-        ClearDestroyed();
         panelStack.Add(new PanelEntry { type = type, panel = panel });
     }
 
@@ -37,7 +36,6 @@ public class UIManager
     /// </summary>
     public void PopPanel()
     {
-        ClearDestroyed();
         if (panelStack.Count == 0)
             return;
 
@@ -49,7 +47,6 @@ public class UIManager
 
     public BasePanel TopPanel()
     {
-        ClearDestroyed();
         return panelStack.Count > 0 ? panelStack[panelStack.Count - 1].panel : null;
     }
 
@@ -58,18 +55,11 @@ public class UIManager
     /// </summary>
     public BasePanel GetPanel(UIPanelType type)
     {
-        ClearDestroyed();
         for (int i = panelStack.Count - 1; i >= 0; i--)
         {
             if (panelStack[i].type == type)
                 return panelStack[i].panel;
         }
         return null;
-    }
-
-    // 随场景销毁的面板不再留在栈中
-    void ClearDestroyed()
-    {
-        panelStack.RemoveAll(e => e.panel == null);
     }
 }

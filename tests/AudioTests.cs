@@ -54,7 +54,7 @@ public class AudioTests
         Assert.True(am.SoundPlayer.isPlaying);
 
         // while fishing (the fishing controller's object active), only the fishing sounds play
-        am.SoundPlayer.Stop();
+        am.SoundPlayer.Pause();
         TestWorld.SetField(GameManager.M_Main, "_fishingContral", new GameObject("fishPlate").AddComponent<Contral_Fishing>());
         Assert.True(GameManager.M_Main.IsFishing);
         am.PlaySound("Sound/coin2");

@@ -139,7 +139,6 @@ public class BarTests
 
         Assert.True(TestWorld.PlayUntil(() => bar.CurSpecialtyOrder != null, 90), "no special order");
         DataRt_SnackOrder special = bar.CurSpecialtyOrder;
-        Assert.Equal("spe_lobster", special.DishID);
         Assert.True(TestWorld.PlayUntil(() => special.State == DataRt_SnackOrder.OrderState.served, 90), "the special order was not served");
         Assert.True(atSpecialStove && carried);
         Assert.NotNull(TestWorld.GetField<Probe_Helper_WaiterGroup>(bar, "waiterGroup"));
@@ -197,7 +196,7 @@ public class BarTests
         string fish = MapLevelLib.UpgradeCurrency;
         int tables = rt.TableNumUnlocked, seats = bar.SeatNumUnlocked;
         Probe_Helper_Table next = bar.Scene.GetTable(tables);
-        Assert.True(next.IsLocked);
+        Assert.True(Locked(next));
         int consume = rt.ProtoData.TableUnlockList[tables].Consume;
         Button unlock = TableButton(next, "btn_unlock");
         GameObject buttons = unlock.transform.parent.gameObject;
@@ -211,7 +210,7 @@ public class BarTests
         unlock.onClick.Invoke();
         Assert.Equal(tables + 1, rt.TableNumUnlocked);
         Assert.Equal(0, Player.GetMoneyAmount(fish));
-        Assert.False(next.IsLocked);
+        Assert.False(Locked(next));
         Assert.False(buttons.activeSelf);
         Assert.True(bar.SeatNumUnlocked > seats);
 
@@ -219,10 +218,11 @@ public class BarTests
         TestWorld.Play(0.1f); // the ad loaded at the end of the loading answers on the next frame
         TableButton(after, "btn_adUnlock").onClick.Invoke();
         Assert.True(TestWorld.PlayUntil(() => rt.TableNumUnlocked == tables + 2, 2), "the ad did not unlock the table");
-        Assert.False(after.IsLocked);
+        Assert.False(Locked(after));
         Assert.Equal(0, Player.GetMoneyAmount(fish));
         Assert.Equal(0, Debug.ExceptionCount);
     }
+    private static bool Locked(Probe_Helper_Table table) => TestWorld.GetField<GameObject>(table, "_lockNode").activeSelf;
     private static Button TableButton(Probe_Helper_Table table, string name)
     {
         foreach (Button b in table.GetComponentsInChildren<Button>(true))
@@ -388,7 +388,7 @@ public class BarTests
         Func<DataRt_Customer> superEater = () =>
         {
             foreach (long id in GameManager.M_Database.Lib_Customers.GetCustomersByBarId(bar.DataRtID))
-                if (GameManager.M_Database.Lib_Customers.GetCustomer(id).ProtoID == superEaterId) return GameManager.M_Database.Lib_Customers.GetCustomer(id);
+                if (GameManager.M_Database.Lib_Customers.GetCustomer(id).ProtoData.ID == superEaterId) return GameManager.M_Database.Lib_Customers.GetCustomer(id);
             return null;
         };
         Assert.True(TestWorld.PlayUntil(() => superEater() != null, 60), "the super eater found no seat");

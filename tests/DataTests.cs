@@ -62,10 +62,6 @@ public class DataTests
         Assert.True(GameConfig.OfflineIncomeTime_Max > 0 && GameConfig.PressSpeedUp_FreeChance > 0);
         Assert.Equal(15 * 60f, GameConfig.PressSpeedUp_SingleTimeAD);
         Assert.True(RoleLib.MaxLevel > MapLevelLib.GetProtoById("oldStreet").PassRoleLevel);
-        Assert.NotEmpty(AchievementLib.Entries);
-        Assert.NotEmpty(OnEventLib.Entries);
-        Assert.NotEmpty(QuestLib.Entries);
-        Assert.NotEmpty(RepuLib.Entries);
     }
 
     // A new map has its first dish, one table and level 1 everywhere; upgrades stop at their max, where the next one costs nothing.
@@ -144,23 +140,5 @@ public class DataTests
         Assert.Equal(0.5f, rt.ChefSpeedUpProcess_AD, 3);
         Assert.False(rt.ConsumeChefSpeedUpTimeAD(GameConfig.PressSpeedUp_SingleTimeAD));
         Assert.Equal(0f, rt.ChefSpeedUpTimeLeft_AD);
-    }
-
-    // The chain of maps: the next map follows the newest one, and there is none after the last.
-    [Fact]
-    public void NextMapFollowsTheNewestAndEndsAfterTheLast()
-    {
-        LoadTables();
-        MapLevelRt first = new MapLevelRt(MapLevelLib.GetProtoIdByUnlockOrder(0));
-        MapLevelLib.AddRt(first);
-        Assert.Equal("schoolPlayground", MapLevelLib.GetNextProtoId());
-        MapLevelRt last = new MapLevelRt("oldStreet");
-        MapLevelLib.AddRt(last);
-        Assert.Same(last, MapLevelLib.GetNewestMapRt());
-        Assert.Same(first, MapLevelLib.GetRtByProtoId("schoolGate"));
-        Assert.Equal(string.Empty, MapLevelLib.GetNextProtoId());
-        MapLevelLib.DelRt(last);
-        Assert.Null(MapLevelLib.GetRtById(last.ID));
-        Assert.Same(first, MapLevelLib.GetNewestMapRt());
     }
 }

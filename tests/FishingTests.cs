@@ -22,7 +22,6 @@ public class FishingTests
     // the game with the guide skipped, the ad loaded and the fishing scene registered
     static void StartGame()
     {
-        Frame.Reset();
         TestWorld.Start();
         TestFishing.RegisterScene();
         if (Panel(UIPanelType.guide) != null) Click(UIPanelType.guide, "btn_skip");

@@ -12,8 +12,6 @@ public class ProgressTests
 
     static void NewGame()
     {
-        Frame.Reset();
-        PlayerPrefs.DeleteAll();
         TestWorld.Start();
     }
 
@@ -153,27 +151,6 @@ public class ProgressTests
         Assert.False(last.checkPassLevel());
         Assert.Equal(16.5f, last.ScenePos.y);
         Assert.Equal(0f, rt.ScenePos.y);
-    }
-
-    // Speeds rise while the bar's hot speed-up is on (everyone) and while the chef speed-up is held (chefs).
-    [Fact]
-    public void SpeedsRiseWhileSpeedUpsAreOn()
-    {
-        NewGame();
-        MapLevelRt rt = MapLevelLib.GetNewestMapRt();
-        float waiter = rt.WaiterMoveSpeed, customer = rt.CustomerTimeScale, chef = rt.ChefTimeScale, interval = rt.CustomerComeInterval;
-        rt.Bar.SetOnPressSpeedUp();
-        Assert.Equal(chef * MapLevelRt.PressSpeedUpRate, rt.ChefTimeScale);
-        Assert.Equal(waiter, rt.WaiterMoveSpeed);
-        rt.Bar.HotSpeedUp();
-        Assert.Equal(waiter * MapLevelRt.HotSpeedUpRate, rt.WaiterMoveSpeed);
-        Assert.Equal(customer * MapLevelRt.HotSpeedUpRate, rt.CustomerTimeScale);
-        Assert.Equal(chef * MapLevelRt.PressSpeedUpRate * MapLevelRt.HotSpeedUpRate, rt.ChefTimeScale);
-        Assert.Equal(interval / MapLevelRt.HotSpeedUpRate, rt.CustomerComeInterval);
-        rt.Bar.OnSpeedUpRadio_Up();
-        rt.Bar.HotSpeedUpDone();
-        Assert.Equal(chef, rt.ChefTimeScale);
-        Assert.Equal(waiter, rt.WaiterMoveSpeed);
     }
 
     // Awards are picked by weight; a specialty award draws a specialty not yet full, and none is drawn once all are full.

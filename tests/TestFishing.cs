@@ -2,6 +2,7 @@
 // built with what Probe_Helper_SceneFish and the probes it holds look up; TestWorld registers the fishes and shadows.
 using Spine.Unity;
 using UnityEngine;
+using static TestWorld;
 
 public static class TestFishing
 {
@@ -52,22 +53,5 @@ public static class TestFishing
         TestWorld.SetField(helper, "bridge", bridge);
 
         Resources.Register("Prefabs/Scenes/Scene_Fishing", scene);
-    }
-
-    private static GameObject Node(GameObject parent, string path, float x = 0, float y = 0)
-    {
-        GameObject cur = parent;
-        foreach (string name in path.Split('/'))
-        {
-            Transform found = cur.transform.Find(name);
-            if (found == null)
-            {
-                found = new GameObject(name).transform;
-                found.SetParent(cur.transform, false);
-            }
-            cur = found.gameObject;
-        }
-        cur.transform.localPosition = new Vector3(x, y, 0);
-        return cur;
     }
 }

@@ -11,7 +11,7 @@ public static class TestPanels
 {
     // Node spec: "path:kinds" separated by spaces. Path segments by '/', a leading '-' makes
     // the node inactive, "name#N" makes N nodes name0..name{N-1}.
-    // Kinds: T Text, O Outline, B Button, I Image, S Slider, G Toggle, P ParticleSystem,
+    // Kinds: T Text, O Outline, B Button, I Image, G Toggle, P ParticleSystem,
     // K SkeletonAnimation; "@part" builds one of the parts below (children, then its component).
     public const int DishCount = 4, MerchandiseCount = 3, MapPointCount = 30, MapIconCount = 10, GuidePosCount = 3;
 
@@ -134,7 +134,8 @@ public static class TestPanels
 
     static GameObject NewNode(string name, Transform parent)
     {
-        GameObject go = new GameObject(name, typeof(RectTransform));
+        GameObject go = new GameObject(name);
+        go.AddComponent<RectTransform>();
         go.transform.SetParent(parent, false);
         return go;
     }
@@ -156,7 +157,6 @@ public static class TestPanels
                 case 'O': go.AddComponent<Outline>(); break;
                 case 'B': go.AddComponent<Button>(); break;
                 case 'I': go.AddComponent<Image>(); break;
-                case 'S': go.AddComponent<Slider>(); break;
                 case 'G': go.AddComponent<Toggle>(); break;
                 case 'P': go.AddComponent<ParticleSystem>(); break;
                 case 'K': go.AddComponent<SkeletonAnimation>(); break;

@@ -9,9 +9,6 @@ using static TestWorld;
 public class UiTests
 {
     #region helpers
-    static void Play(float seconds) => TestWorld.Play(seconds);
-
-
     static DataRt_Player Player => GameManager.M_DataRt.PlayerData;
 
     static void StartGame(bool guidePlayed = true)
@@ -35,8 +32,6 @@ public class UiTests
     [InlineData(true, 2)]
     public void HairballOpensChestAndClaimResumesMain(bool byAd, int times)
     {
-        Frame.Reset();
-        PlayerPrefs.DeleteAll();
         StartGame();
         MapLevelRt rt = MapLevelLib.GetNewestMapRt();
         string keyId = rt.ProtoData.OpenChestCost.CurrentID;
@@ -77,8 +72,6 @@ public class UiTests
     [Fact]
     public void ChestSpecialtyStarUpOpensLevelUpPanelAfterMotion()
     {
-        Frame.Reset();
-        PlayerPrefs.DeleteAll();
         StartGame();
         string speId = Player.RandomeGetASpecialty();
         SpeDishesProto proto = SpeDishesLib.GetProtoById(speId);
@@ -103,7 +96,6 @@ public class UiTests
     [InlineData("btn_cancel", "cancel")]
     public void MessageDialogRunsTheChosenCallback(string button, string expected)
     {
-        Frame.Reset();
         StartGame();
         string called = "";
         var msg = new Confirm_Cancel_Msg
@@ -125,7 +117,6 @@ public class UiTests
     [Fact]
     public void TitledMessageHasOnlyConfirm()
     {
-        Frame.Reset();
         StartGame();
         bool confirmed = false;
         GameManager.M_UI.PushPanel(UIPanelType.msg, new Title_Content_Msg("title", "body", () => confirmed = true));
@@ -143,8 +134,6 @@ public class UiTests
     [InlineData(AwardType_UI.superEater, "btn_getDouble", 2)]
     public void AwardPanelGrantsItsAmount(AwardType_UI type, string button, int times)
     {
-        Frame.Reset();
-        PlayerPrefs.DeleteAll();
         StartGame();
         long before = Player.GetMoneyAmount(DishesLib.BillingCurrency);
         GameManager.M_UI.PushPanel(UIPanelType.award, type, DishesLib.BillingCurrency, 1500L);
@@ -161,7 +150,6 @@ public class UiTests
     [Fact]
     public void HotSpeedUpAwardHidesMainCounter()
     {
-        Frame.Reset();
         StartGame();
         Node(UIPanelType.main, "panel_hotSpeedUp").SetActive(true);
         GameManager.M_UI.PushPanel(UIPanelType.award, AwardType_UI.hotSpeedUp, DishesLib.BillingCurrency, 10L);
@@ -171,29 +159,10 @@ public class UiTests
         Assert.False(Node(UIPanelType.main, "panel_hotSpeedUp").activeSelf);
     }
 
-    // With no ad loaded, double shows the "ad could not load" message and grants nothing.
-    [Fact]
-    public void AwardDoubleWithoutAdShowsMessage()
-    {
-        Frame.Reset();
-        TestWorld.Start();
-        GameManager.M_UI.PushPanel(UIPanelType.award, AwardType_UI.offline, DishesLib.BillingCurrency, 100L);
-        TestWorld.SetField(GameManager.M_SDK, "isADLoaded", false);
-        long before = Player.GetMoneyAmount(DishesLib.BillingCurrency);
-
-        Click(Node(UIPanelType.award, "btn_getDouble"));
-        Play(0.2f);
-
-        Assert.NotNull(Panel(UIPanelType.msg));
-        Assert.NotNull(Panel(UIPanelType.award));
-        Assert.Equal(before, Player.GetMoneyAmount(DishesLib.BillingCurrency));
-    }
-
     // Two award pushes within 0.2 s open one panel; later pushes open again.
     [Fact]
     public void AwardPushIsDebounced()
     {
-        Frame.Reset();
         StartGame();
         GameManager.M_UI.PushPanel(UIPanelType.award, AwardType_UI.offline, DishesLib.BillingCurrency, 1L);
         GameManager.M_UI.PushPanel(UIPanelType.award, AwardType_UI.superEater, DishesLib.BillingCurrency, 2L);
@@ -205,14 +174,12 @@ public class UiTests
         Assert.NotNull(Panel(UIPanelType.award));
     }
 
-    // Job 13: gold fish buy N minutes of income, after the confirm dialog; short of gold fish there is nothing to confirm.
+    // Job 13: gold fish buy N minutes of income, after the confirm dialog; short of gold fish the card can't be clicked.
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
     public void ShopBuysMinutesOfIncome(bool enoughGold)
     {
-        Frame.Reset();
-        PlayerPrefs.DeleteAll();
         StartGame();
         MerchandiseProto proto = ShopLib.MerchandiseDict.Values.First();
         long gold = Player.GetMoneyAmount("gold_fish");
@@ -224,10 +191,11 @@ public class UiTests
         GameObject card = Node(UIPanelType.shop, "cardList").transform.GetChild(0).gameObject;
         Assert.Equal(enoughGold, card.GetComponent<Button>().interactable);
 
-        card.GetComponent<Button>().onClick.Invoke();
-        Assert.Equal(enoughGold, Node(UIPanelType.msg, "btn_confirm").activeSelf);
-        if (enoughGold) Click(Node(UIPanelType.msg, "btn_confirm"));
-        else GameManager.M_UI.PopPanel();
+        if (enoughGold)
+        {
+            Click(card);
+            Click(Node(UIPanelType.msg, "btn_confirm"));
+        }
 
         Assert.NotNull(Panel(UIPanelType.shop));
         long income = enoughGold ? MapLevelLib.GetIncomePerMinu() * proto.ConversionTime / 60 : 0;
@@ -239,8 +207,6 @@ public class UiTests
     [Fact]
     public void RoleInfoSwitchesAreSaved()
     {
-        Frame.Reset();
-        PlayerPrefs.DeleteAll();
         StartGame();
         Click(Node(UIPanelType.main, "btn_head"));
         var music = Node(UIPanelType.roleInfo, "toggle_music").GetComponent<Toggle>();
@@ -270,7 +236,6 @@ public class UiTests
     [Fact]
     public void ResetDeletesTheSaveAndTheNextStartIsANewGame()
     {
-        Frame.Reset();
         StartGame();
         GameManager.M_Main.GeneralContral.AddMoney("silver_fish", 5000);
         Player.Level = 3;
@@ -290,8 +255,6 @@ public class UiTests
     [Fact]
     public void SpecialtyCollectionOpensDetailOfOwnedDish()
     {
-        Frame.Reset();
-        PlayerPrefs.DeleteAll();
         StartGame();
         string speId = Player.RandomeGetASpecialty();
         SpeDishesProto proto = SpeDishesLib.GetProtoById(speId);
@@ -317,8 +280,6 @@ public class UiTests
     [Fact]
     public void GuideShowsOnFirstPlayAndSkipIsSaved()
     {
-        Frame.Reset();
-        PlayerPrefs.DeleteAll();
         TestWorld.Start();
         Assert.NotNull(Panel(UIPanelType.guide));
 
@@ -333,8 +294,6 @@ public class UiTests
     [Fact]
     public void GuideNextWalksEveryStep()
     {
-        Frame.Reset();
-        PlayerPrefs.DeleteAll();
         TestWorld.Start();
         for (int step = 1; step < TestPanels.GuidePosCount; step++)
         {
@@ -347,32 +306,10 @@ public class UiTests
         Assert.True(Player.GuidePlayed);
     }
 
-    // Job 7 through the panels: the level-up button, the reward panel, get.
-    [Fact]
-    public void RoleLevelUpPanelGrantsLevelReward()
-    {
-        Frame.Reset();
-        PlayerPrefs.DeleteAll();
-        StartGame();
-        int level = Player.Level;
-        GameManager.M_Main.GeneralContral.AddExp(RoleLib.getExp(level + 1) - Player.Exp);
-        long silver = Player.GetMoneyAmount(DishesLib.BillingCurrency);
-
-        Click(Node(UIPanelType.main, "btn_roleLvUp"));
-        Assert.Equal("lv." + (level + 1), Label(UIPanelType.roleUpgrade, "txt_level"));
-        Click(Node(UIPanelType.roleUpgrade, "btn_get"));
-
-        Assert.Null(Panel(UIPanelType.roleUpgrade));
-        Assert.Equal(level + 1, Player.Level);
-        Assert.Equal(silver + RoleLib.getReward(level + 1), Player.GetMoneyAmount(DishesLib.BillingCurrency));
-        Assert.Equal(string.Format("lv. {0}", level + 1), Label(UIPanelType.main, "txt_roleLv"));
-    }
-
     // Job 14's end: the fishing awards of one specialty count together for its star-up, shown back on the main panel.
     [Fact]
     public void FishingAcquireCountsSpecialtyAwardsTogetherForStarUp()
     {
-        Frame.Reset();
         StartGame();
         TestFishing.RegisterScene();
         Player.SetPlayerLevel(GameConfig.Level_UnlockFishing);

@@ -59,7 +59,7 @@ namespace Spine
 
         public void SetAttachment(string slotName, string attachmentName)
         {
-            FindSlot(slotName).attachment = GetAttachment(slotName, attachmentName);
+            GetAttachment(slotName, attachmentName);
         }
     }
 }

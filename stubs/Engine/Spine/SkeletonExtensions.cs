@@ -1,4 +1,4 @@
-// Stands in for Spine-Unity's SkeletonExtensions: bone world positions in the scene and slot tints.
+// Stands in for Spine-Unity's SkeletonExtensions: bone world positions in the scene; slot tints (nothing is drawn).
 using UnityEngine;
 
 namespace Spine.Unity
@@ -13,10 +13,7 @@ namespace Spine.Unity
 
         public static void SetColor(this Slot slot, Color color)
         {
-            slot.r = color.r;
-            slot.g = color.g;
-            slot.b = color.b;
-            slot.a = color.a;
+            // no mesh is drawn here: the tint has nothing to colour
         }
     }
 }

@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace Spine.Unity
 {
-    [RequireComponent(typeof(MeshRenderer))]
     public class SkeletonRenderer : MonoBehaviour
     {
         [NonSerialized] public Skeleton skeleton;

@@ -4,8 +4,6 @@ namespace Spine
     public class Slot
     {
         internal readonly string name;
-        internal float r = 1, g = 1, b = 1, a = 1;
-        internal Attachment attachment;
 
         internal Slot(string name)
         {

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.AudioSource: plays a clip (Play and PlayOneShot set isPlaying, there being no clip length to end it; Pause and Stop clear it).
+// Stands in for UnityEngine.AudioSource: plays a clip (Play and PlayOneShot set isPlaying, there being no clip length to end it; Pause clears it).
 namespace UnityEngine
 {
     public sealed class AudioSource : Behaviour
@@ -13,11 +13,6 @@ namespace UnityEngine
         }
 
         public void Pause()
-        {
-            isPlaying = false;
-        }
-
-        public void Stop()
         {
             isPlaying = false;
         }

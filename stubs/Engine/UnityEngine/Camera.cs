@@ -34,7 +34,6 @@ namespace UnityEngine
 
     public enum DepthTextureMode
     {
-        None = 0,
         Depth = 1
     }
 }

@@ -22,12 +22,6 @@ namespace UnityEngine
             Frame.AddRoot(this);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-                AddComponent(t);
-        }
-
         // a bare object for Instantiate: no transform yet, not in the scene
         internal GameObject(string name, bool bare)
         {
@@ -96,8 +90,6 @@ namespace UnityEngine
                 if (!(trans is RectTransform)) trans.BecomeRect();
                 if (componentType == typeof(RectTransform)) return trans;
             }
-            foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                if (GetComponent(req.type) == null) AddComponent(req.type);
             Component c = (Component)Activator.CreateInstance(componentType, true);
             Attach(c);
             if (c is Behaviour b) Lifecycle.Added(b);
@@ -109,13 +101,6 @@ namespace UnityEngine
             foreach (Component c in components)
                 if (c is T t) return t;
             return default(T);
-        }
-
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components)
-                if (type.IsInstanceOfType(c)) return c;
-            return null;
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)

@@ -1,18 +1,14 @@
-// Stands in for UnityEngine.ParticleSystem: an effect that plays and stops.
+// Stands in for UnityEngine.ParticleSystem: an effect that plays and stops (nothing is drawn).
 namespace UnityEngine
 {
     public sealed class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
     }
 }
