@@ -7,7 +7,8 @@ public class AndroidSDK : MonoBehaviour
 
     void Start()
     {
-
+        jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        androidInstance = jc.GetStatic<AndroidJavaObject>("currentActivity");
     }
 
     public void LoadAD()

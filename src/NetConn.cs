@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System;
 using System.Threading;
 using System.Net;
+using System.Runtime.CompilerServices;
 
 public enum NetSocketCloseReason
 {
@@ -209,6 +210,7 @@ public class NetConn
 	/// <summary>
 	/// 关闭
 	/// </summary>
+	[MethodImpl(MethodImplOptions.Synchronized)]
 	public void CloseSocket(NetSocketCloseReason t_reason)
 	{
 		mCloseReason = t_reason;
@@ -259,6 +261,7 @@ public class NetConn
 
 	#region Socket启动 关闭更新
 
+	[MethodImpl(MethodImplOptions.Synchronized)]
 	public void Update()
 	{
 		bool LogFlag = true;
@@ -331,6 +334,7 @@ public class NetConn
 	/// 连接GS服务器，调用前请设置IP_Adress IP_Port
 	/// </summary>
 	/// <returns></returns>
+	[MethodImpl(MethodImplOptions.Synchronized)]
 	public void ReConnect()
 	{
 		Debug.Log("【网络开始连接】 GameManager_Net.ReConnect()");
@@ -374,7 +378,7 @@ public class NetConn
 					}
 					IPAddress ip = mIPs[0];
 					Debug.Log("Establishing Connection to " + ip);
-					mSocket.BeginConnect(ip, mIP_Port, CallBack_Connect, null);
+					mSocket.BeginConnect(ip, mIP_Port, CallBack_Connect, mSocket);
 				}
 				else
 				{
@@ -394,10 +398,13 @@ public class NetConn
 		}
 	}
 
+	// 回调在网络线程：与主线程互斥，已关闭的旧连接的回调不再处理
+	[MethodImpl(MethodImplOptions.Synchronized)]
 	private void CallBack_Connect(IAsyncResult i_result)
 	{
 		try
 		{
+			if (i_result.AsyncState != mSocket) return;
 			mSocket.EndConnect(i_result);
 			StartReceive();
 
@@ -463,16 +470,17 @@ public class NetConn
 		if (mSocket != null && mSocket.Connected)
 		{
 			NetworkStream mStream = mSocket.GetStream();
-			mStream.BeginRead(readBuffer.rawBuffer, 0, readBuffer.rawBuffer.Length, receiveCallBack, null);
+			mStream.BeginRead(readBuffer.rawBuffer, 0, readBuffer.rawBuffer.Length, receiveCallBack, mSocket);
 		}
 	}
 
 
+	[MethodImpl(MethodImplOptions.Synchronized)]
 	private void receiveCallBack(IAsyncResult result)
 	{
 		try
 		{
-			if (mSocket != null && mSocket.Connected)
+			if (mSocket != null && mSocket.Connected && result.AsyncState == mSocket)
 			{
 				NetworkStream mStream = mSocket.GetStream();
 				int data_num = mStream.EndRead(result);
@@ -498,6 +506,8 @@ public class NetConn
 		catch (Exception ex)
 		{
 			Debug.Log("Start_Receive_CallBack 网络出错停止读取:" + ex);
+			OnSocket_ConnectError(NetSocketState.connect_error_common, ex.ToString());
+			mFlag_SocketMissServer_ReConnect = true;
 		}
 
 

@@ -39,8 +39,8 @@ public class NetPackagePool
 
     public void Clear()
     {
-        mReceiveQueue.Clear();
-        mSendQueue.Clear();
-        mInnerQueue.Clear();
+        lock (mReceiveQueue) mReceiveQueue.Clear();
+        lock (mSendQueue) mSendQueue.Clear();
+        lock (mInnerQueue) mInnerQueue.Clear();
     }
 }

@@ -24,8 +24,9 @@ public class TimerEvent
                     {
                         callBack(paramObjs);
                     }
-                    catch (System.Exception)
+                    catch (System.Exception e)
                     {
+                        UnityEngine.Debug.LogException(e);
                     }
 
             if (repeatCount == 0) return true;

@@ -64,8 +64,9 @@ public class UtilXml
 		System.Xml.XmlReader reader = new XmlTextReader(filename);
 
 		System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(type, new System.Xml.Serialization.XmlRootAttribute("root"));
-		object res = serializer.Deserialize(reader);
-		reader.Close();
+		object res;
+		try { res = serializer.Deserialize(reader); }
+		finally { reader.Close(); }
 
 		return res;
 	}
@@ -81,8 +82,8 @@ public class UtilXml
 		}
 		StreamWriter stream = t.CreateText();
 		System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(T));
-		serializer.Serialize(stream, target);
-		stream.Close();
+		try { serializer.Serialize(stream, target); }
+		finally { stream.Close(); }
 	}
 
 	//用类生成xml文件
@@ -96,7 +97,7 @@ public class UtilXml
 		}
 		StreamWriter stream = t.CreateText();
 		System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(type);
-		serializer.Serialize(stream, target);
-		stream.Close();
+		try { serializer.Serialize(stream, target); }
+		finally { stream.Close(); }
 	}
 }

@@ -31,6 +31,24 @@ public class AdsTests
         Assert.Equal(0, Debug.ExceptionCount);
     }
 
+    // AndroidSDK, the plain bridge, loads and plays through the same activity; its answers reach GameManager_SDK.
+    [Fact]
+    public void TheAndroidBridgeLoadsAndPlaysAnAd()
+    {
+        TestWorld.Start();
+        AndroidSDK bridge = new GameObject("AndroidSDK").AddComponent<AndroidSDK>();
+        Frame.Play(TestWorld.FrameTime); // its Start
+        bridge.LoadAD();
+        Frame.Play(TestWorld.FrameTime);
+
+        int rewards = 0;
+        GameManager.M_SDK.callBack = () => rewards++;
+        bridge.PlayAD();
+        Frame.Play(TestWorld.FrameTime);
+        Assert.Equal(1, rewards);
+        Assert.Equal(0, Debug.ExceptionCount);
+    }
+
     // With no ad loaded, PlayAD runs no callback and shows the "ad could not load" message; its confirm closes it and asks for an ad, which then plays.
     [Fact]
     public void PlayWithoutALoadedAdShowsTheMessage()

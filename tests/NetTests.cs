@@ -3,6 +3,8 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using protobuf;
 using UnityEngine;
@@ -174,6 +176,37 @@ public class NetTests : IDisposable
         Assert.True(NetHelper.Conn.CheckState_LinkError());
         Assert.False(NetHelper.Conn.Flag_SocketMissServer_ReConnect);
         Assert.False(NetReConnect.Do_ReConnect()); // a failed link is not retried on its own
+    }
+
+    // a link that times out is closed; the closed socket's own callback changes nothing after it
+    [Fact]
+    public void LinkTimeout_ClosedLinksCallbackIsIgnored()
+    {
+        // a server whose accept queue is full leaves the link waiting
+        var busy = new TcpListener(IPAddress.Loopback, 0);
+        busy.Start(0);
+        var waiting = new TcpClient();
+        try
+        {
+            waiting.Connect(IPAddress.Loopback, ((IPEndPoint)busy.LocalEndpoint).Port);
+            NetHelper.Conn.SetIP("127.0.0.1", ((IPEndPoint)busy.LocalEndpoint).Port);
+            NetHelper.Conn.ReConnect();
+            Thread.Sleep(100);
+            Assert.True(NetHelper.Conn.CheckState_Linking());
+
+            Frame.Play(11f);
+            NetHelper.Update();
+            Thread.Sleep(200);
+            NetHelper.Update();
+            Assert.Equal(new[] { NetSocketState.link_fail_timeout }, results.ToArray());
+            Assert.True(NetHelper.Conn.CheckState_LinkError());
+        }
+        finally
+        {
+            waiting.Close();
+            busy.Stop();
+            Thread.Sleep(1500); // the next test times a ping in real time: without this pause it was seen ~1 s late
+        }
     }
 
     [Fact]
