@@ -139,14 +139,14 @@ public class Contral_Fishing : MonoBehaviour
 
         DataRt_FishShadow fishShadow = GameManager.M_Database.Lib_Fish.GetFishShadow(aimFishShadowId);
 
-        GameManager.M_Move.RemoveWayFinding(fishShadow.Helper.gameObject);
-
-        fishShadow.Helper.transform.position = swollowPos;
-
         fishHelper.transform.position = fishingFloat.transform.position;
 
         if (fishShadow != null)
         {
+            GameManager.M_Move.RemoveWayFinding(fishShadow.Helper.gameObject);
+
+            fishShadow.Helper.transform.position = swollowPos;
+
             fishShadow.Helper.Bite(() =>
             {
                 AudioManager.Am.PlaySoundFishing("Sound/struggle");

@@ -1496,7 +1496,9 @@ public class Contral_SnackBar : MonoBehaviour
             while (waiterList.Count < DataRt.WaiterNumUnlocked)
             {
                 string waiterName = DataRt.GetWaiterNameByIndex(waiterList.Count);
-                AddWaiter(waiterName);
+                DataRt_Waiter w = AddWaiter(waiterName);
+                w.SetPos(_scene.GetWaiterQueuePos(GetAnWaiterEdlePos()));
+                SendWaiterToEdleQue(w.ID);
             }
 
             if (nextNum > curNum)

@@ -187,7 +187,7 @@ public class GameManager_Database : MonoBehaviour
         XmlReaderSettings xms = new XmlReaderSettings();
         xms.IgnoreComments = true;
         //创建一个读入xml操作的工具对象
-        docXml.Load(XmlReader.Create(root, xms));
+        using (XmlReader reader = XmlReader.Create(root, xms)) docXml.Load(reader);
         XmlNode node_Root = docXml.SelectSingleNode("root");
         XmlNodeList xmlNode_AllBars = node_Root.SelectNodes("scene");
         //一条条读取数据
@@ -216,7 +216,7 @@ public class GameManager_Database : MonoBehaviour
             XmlNodeList xmlNode_dishes = item.SelectSingleNode("dishes").SelectNodes("Unit");
             XmlNodeList xmlNode_waiters = item.SelectSingleNode("waiters").SelectNodes("Unit");
             XmlNodeList xmlNode_chefs = item.SelectSingleNode("chefs").SelectNodes("Unit");
-            XmlNodeList xmlNode_chefsOnNight = item.SelectSingleNode("customers").SelectNodes("Unit");
+            XmlNodeList xmlNode_chefsOnNight = item.SelectSingleNode("chefsOnNight").SelectNodes("Unit");
 
             #region 每一个表及其配置项
             foreach (XmlNode unit_item in xmlNode_serveLevels)
@@ -275,7 +275,7 @@ public class GameManager_Database : MonoBehaviour
         XmlReaderSettings xms = new XmlReaderSettings();
         xms.IgnoreComments = true;
         //创建一个读入xml操作的工具对象
-        docXml.Load(XmlReader.Create(root, xms));
+        using (XmlReader reader = XmlReader.Create(root, xms)) docXml.Load(reader);
         XmlNode node_Root = docXml.SelectSingleNode("root");
     }
 

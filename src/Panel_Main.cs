@@ -131,7 +131,7 @@ public class Panel_Main : BasePanel
 			}
 			else
 			{
-				int seconds = countDown/3;
+				int seconds = countDown;
 				GetNode("txt_seCountDown").SetTextMeshNum(seconds);
 			}
 		}
@@ -218,7 +218,7 @@ public class Panel_Main : BasePanel
 		GetNode("panel_hairball").transform.Find("Progress").gameObject.SetProcess_Image((float)currentNum/speedupPrice);
 		GetNode("panel_hairball").transform.Find("Button").gameObject.SetListener_Button(()=>{
 			OnOpenChestClick();});
-		GetNode("panel_hairball").transform.Find("Button").gameObject.SetInteractable_Button(currentNum == speedupPrice);
+		GetNode("panel_hairball").transform.Find("Button").gameObject.SetInteractable_Button(currentNum >= speedupPrice);
 		GetNode("eff_openChest").SetActive(currentNum >= speedupPrice);
 	}
 
@@ -238,7 +238,7 @@ public class Panel_Main : BasePanel
 		GetNode("panel_catmint").transform.Find("Progress").gameObject.SetProcess_Image((float)currentNum/speedupPrice);
 		GetNode("panel_catmint").transform.Find("Button").gameObject.SetListener_Button(()=>{
 			OnHotSpeedUpClick();});
-		GetNode("panel_catmint").transform.Find("Button").gameObject.SetInteractable_Button(currentNum == speedupPrice);
+		GetNode("panel_catmint").transform.Find("Button").gameObject.SetInteractable_Button(currentNum >= speedupPrice);
 		GetNode("eff_hotButton").SetActive(currentNum >= speedupPrice);
 	}
 
@@ -300,7 +300,7 @@ public class Panel_Main : BasePanel
 		GetNode("txt_roleLv").SetText(string.Format("lv. {0}", GameManager.M_DataRt.PlayerData.Level));
 		if(GameManager.M_DataRt.PlayerData.Level == RoleLib.MaxLevel)
 		{
-			GetNode("btn_roleLvUp").SetActive(true);
+			GetNode("btn_roleLvUp").SetActive(false);
 			GetNode("process_panel").SetActive(false);			
 		}
 		else 

@@ -117,8 +117,8 @@ public class Panel_Map : BasePanel
         pointNew.SetColor_Image(Color.white);
 
         //3猫跳跃
-        Vector3 posTo1 = GetNode("cat").transform.parent.InverseTransformPoint(GetNode("posPoints").transform.GetChild(orderNew * 3 - 2).TransformPoint(Vector3.zero));
-        Vector3 posTo2 = GetNode("cat").transform.parent.InverseTransformPoint(GetNode("posPoints").transform.GetChild(orderNew * 3 - 1).TransformPoint(Vector3.zero));
+        Vector3 posTo1 = GetNode("cat").transform.parent.InverseTransformPoint(GetNode("posPoints").transform.GetChild(Mathf.Max(orderNew * 3 - 2, 0)).TransformPoint(Vector3.zero));
+        Vector3 posTo2 = GetNode("cat").transform.parent.InverseTransformPoint(GetNode("posPoints").transform.GetChild(Mathf.Max(orderNew * 3 - 1, 0)).TransformPoint(Vector3.zero));
         Vector3 posTo3 = GetNode("cat").transform.parent.InverseTransformPoint(pointNew.transform.TransformPoint(Vector3.zero));
         var seq= DOTween.Sequence();
         seq.AppendInterval(0.5f);

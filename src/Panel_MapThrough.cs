@@ -24,14 +24,14 @@ public class Panel_MapThrough : BasePanel
         SkeletonAnimation skeAni_fish = GetNode("skeAni_fish").GetComponent<SkeletonAnimation>();
         skeAni_cat.Initialize(true);
         skeAni_fish.Initialize(true);
-        TimerManager.Register(0.3f, (object[] p0) => {
+        TimerManager.Register("passFish", 0.3f, (object[] p0) => {
             skeAni_cat.gameObject.SetActive(true);
             skeAni_cat.AnimationState.SetAnimation(0, "tongguan", false);
-            TimerManager.Register(0.1f, (object[] p) => {
+            TimerManager.Register("passFish", 0.1f, (object[] p) => {
                 skeAni_fish.gameObject.SetActive(true);
                 skeAni_fish.state.SetAnimation(0, "idle", false);
             });
-            TimerManager.Register(1f, (object[] p) => {
+            TimerManager.Register("passFish", 1f, (object[] p) => {
                 skeAni_cat.AnimationState.SetAnimation(0, "tongguan02", true);
                 TimerManager.Register("passFish", 5f, -1, (object[] p2) => {
                     skeAni_fish.state.SetAnimation(0, "idle", false);
@@ -62,7 +62,7 @@ public class Panel_MapThrough : BasePanel
         {
             CloseUI();
             long amount = RoleLib.getReward(GameManager.M_DataRt.PlayerData.Level);
-            GameManager.M_Main.GeneralContral.AddMoney(DishesLib.BillingCurrency, (int)amount * 2, true);
+            GameManager.M_Main.GeneralContral.AddMoney(DishesLib.BillingCurrency, amount * 2, true);
             Debug.Log("广告=====通关加成::" + amount + "=>" + amount * 2);
         });
     }
@@ -71,6 +71,6 @@ public class Panel_MapThrough : BasePanel
 
         CloseUI();
         long amount = RoleLib.getReward(GameManager.M_DataRt.PlayerData.Level);
-        GameManager.M_Main.GeneralContral.AddMoney(DishesLib.BillingCurrency, (int)amount, true);
+        GameManager.M_Main.GeneralContral.AddMoney(DishesLib.BillingCurrency, amount, true);
     }
 }

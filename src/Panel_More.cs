@@ -5,6 +5,8 @@ using UnityEngine.UI;
 
 public class Panel_More : BasePanel
 {
+    private Tween shadeTween;
+
     protected override void OnEnter(params object[] objs)
     {
         InitUI(objs);
@@ -12,7 +14,8 @@ public class Panel_More : BasePanel
 
     protected override void OnExit()
     {
-
+        TimerManager.UnRegister("showMore");
+        if (shadeTween != null) shadeTween.Kill();
     }
 
     public void InitUI(params object[] objs)
@@ -20,7 +23,7 @@ public class Panel_More : BasePanel
         GetNode("close").SetListener_Button(CloseUI);
         var posStartX = GetNode("skeAni_bear").transform.localPosition.x;
         GetNode("skeAni_bear").transform.DOLocalMoveX(posStartX - 2000f, 12f);
-        TimerManager.Register(1f, (object[] p) => {
+        TimerManager.Register("showMore", 1f, (object[] p) => {
             GetNode("panel_show").SetActive(true);
             shadeEffect(0.3f, 1f, 1f);
         });
@@ -30,6 +33,7 @@ public class Panel_More : BasePanel
         Color temColor = GetNode("image_pleaseExpect").GetComponent<Image>().color;
         temColor.a = fromValue;
         var tween = DOTween.ToAlpha(() => temColor, x => temColor = x, toValue, duration);
+        shadeTween = tween;
         tween.onUpdate = () =>
         {
             GetNode("image_pleaseExpect").SetColor_Image(temColor);

@@ -49,7 +49,7 @@ public class Panel_RoleUpgrade : BasePanel
         {
             CloseUI();
             long count = RoleLib.getReward(GameManager.M_DataRt.PlayerData.Level);
-            GameManager.M_Main.GeneralContral.AddMoney(DishesLib.BillingCurrency, (int)count * 2, true);
+            GameManager.M_Main.GeneralContral.AddMoney(DishesLib.BillingCurrency, count * 2, true);
             Debug.Log("广告=====升级加成::" + count + "=>" + count * 2);
         });
     }
@@ -58,7 +58,7 @@ public class Panel_RoleUpgrade : BasePanel
     {
         CloseUI();
         long count = RoleLib.getReward(GameManager.M_DataRt.PlayerData.Level);
-        GameManager.M_Main.GeneralContral.AddMoney(DishesLib.BillingCurrency, (int)count, true);
+        GameManager.M_Main.GeneralContral.AddMoney(DishesLib.BillingCurrency, count, true);
     }
 
     void CloseUI()

@@ -74,7 +74,7 @@ public class Probe_Helper_Role : MonoBehaviour
         facialEffectLib = new Dictionary<EFacialExpression, GameObject>();
         var theSkin = SkeAnimation.skeleton.Data.FindSkin("default");
         int slotIndex = SkeAnimation.Skeleton.FindSlotIndex("biaoqing");
-        if (slotIndex > 0)
+        if (slotIndex >= 0)
         {
             foreach (var facialStateEnum in Enum.GetValues(typeof(EFacialExpression)))
             {

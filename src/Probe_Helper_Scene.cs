@@ -592,14 +592,14 @@ public class Probe_Helper_Scene : MonoBehaviour
     public Vector3 GetCustomerBornPos()
     {
         Vector3 result = QueStartPos;
-        result.x = GetRight() + _queInterval;
+        result.x = QueDirection == Vector2Int.left ? GetLeft() - _queInterval : GetRight() + _queInterval;
         return result;
     }
 
     public Vector3 GetCustomerQueuePos(int index)
     {
         Vector3 basePos = _queStartPos.position;
-        basePos.x += (index * _queInterval);
+        basePos.x += (index * _queInterval) * (QueDirection == Vector2Int.left ? -1 : 1);
         float num = UnityEngine.Random.Range(-_queWidth / 2, _queWidth / 2);
         basePos.y += num;
         return basePos;

@@ -56,9 +56,12 @@ public class LevelTests
         UpgradeAllButTheLastMarketing(first);
         first.UpgradeMarketing();
         Player.Level = first.ProtoData.PassRoleLevel - 1;
+        RoleLib.Conf.levels.Find(l => l.level == Player.Level + 1).reward = 3000000000L; // past the int range
         GameManager.M_Main.GeneralContral.AddExp(RoleLib.getExp(Player.Level + 1));
         Click(Node(UIPanelType.main, "btn_roleLvUp"));
+        rewards.Clear();
         Click(Node(UIPanelType.roleUpgrade, "btn_get"));
+        Assert.Equal(new[] { 3000000000L }, rewards);
         MapLevelRt second = MapLevelLib.GetNewestMapRt();
         Assert.Equal(MapLevelLib.GetProtoIdByUnlockOrder(1), second.ProtoID);
         Assert.Same(first.Bar, second.Bar);
@@ -98,6 +101,10 @@ public class LevelTests
         Assert.Null(Panel(UIPanelType.map));
         Click(Node(UIPanelType.more, "close"));
         Assert.Null(Panel(UIPanelType.more));
+
+        // the unlock mode of the first map (order 0): no points before it, the cat stays on the first
+        GameManager.M_UI.PushPanel(UIPanelType.map, MapUIMode.upgrade, MapLevelLib.GetProtoIdByUnlockOrder(0));
+        Assert.True(TestWorld.PlayUntil(() => Panel(UIPanelType.map) == null, 5), "the map panel did not close");
         Assert.Equal(0, Debug.ExceptionCount);
     }
 
@@ -121,6 +128,7 @@ public class LevelTests
         Assert.Equal(level + 1, Player.Level);
         Assert.Equal(10, Player.Exp);
         rewards.Clear();
+        RoleLib.Conf.levels.Find(l => l.level == level + 1).reward = 3000000000L; // past the int range
         Click(Node(UIPanelType.roleUpgrade, "btn_getDouble"));
         TestWorld.Play(0.3f);
         Assert.Null(Panel(UIPanelType.roleUpgrade));
