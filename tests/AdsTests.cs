@@ -5,7 +5,7 @@ using Xunit;
 [Collection("Game")]
 public class AdsTests
 {
-    // Job 18: an ad loaded through GameManager_SDK plays and its reward callback runs; the played ad is used up and the next one loads by itself.
+    // An ad loaded through GameManager_SDK plays and its reward callback runs; the played ad is used up and the next one loads by itself.
     [Fact]
     public void ALoadedAdPlaysAndRunsTheRewardCallback()
     {

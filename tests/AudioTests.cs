@@ -4,7 +4,7 @@ using Xunit;
 [Collection("Game")]
 public class AudioTests
 {
-    // Job 20: the background music follows the music switch (saved) and ChangeBGM; the assistant music only over playing music.
+    // The background music follows the music switch (saved) and ChangeBGM; the assistant music only over playing music.
     [Fact]
     public void MusicFollowsTheSwitchAndTheChosenBGM()
     {

@@ -20,7 +20,7 @@ public class BarTests
         Player.currentAmount[currentId] = amount;
     }
 
-    #region job 4: service
+    #region service
     // A customer comes (board click), sits and orders; a waiter takes the order, a chef cooks it, a waiter serves it;
     // the customer eats, pays silver fish and experience, leaves; a waiter cleans and the seat is free again.
     [Fact]
@@ -119,7 +119,7 @@ public class BarTests
         Assert.Equal(0, Debug.ExceptionCount);
     }
 
-    // Job 12, the bar's part: with a specialty owned, a customer orders it (20 s after the bar opens); it is cooked on
+    // Specialties, the bar's part: with a specialty owned, a customer orders it (20 s after the bar opens); it is cooked on
     // the special stove, carried by the waiter group, sells for its seconds of the bar's income, and its seat frees
     // when the customer is done, with no cleaning.
     [Fact]
@@ -154,7 +154,7 @@ public class BarTests
     }
     #endregion
 
-    #region job 5: upgrades
+    #region upgrades
     [Fact]
     public void AnUpgradeIsRefusedWhenMoneyIsShortAndPaidWhenNot()
     {
@@ -231,7 +231,7 @@ public class BarTests
     }
     #endregion
 
-    #region job 6: next map
+    #region next map
     // Each finished map opens the next: on the same scene the bar restarts with the new map, on a new scene a new bar
     // is built above; after the last map there is none.
     [Fact]
@@ -284,7 +284,7 @@ public class BarTests
     }
     #endregion
 
-    #region job 8: hot speed-up
+    #region hot speed-up
     [Fact]
     public void HotSpeedUpSpendsCatmintSpeedsTheBarAndEndsAfterSuperHotTime()
     {
@@ -320,7 +320,7 @@ public class BarTests
     }
     #endregion
 
-    #region job 9: chef speed-up radio
+    #region chef speed-up radio
     // Holding the radio speeds the chefs while free time lasts; when it runs out the radio charges, and a full
     // charge spends a free chance for another spell of time.
     [Fact]
@@ -360,7 +360,7 @@ public class BarTests
     }
     #endregion
 
-    #region job 10: super eater
+    #region super eater
     // The super eater comes after 60 s; refused, the timer starts again (and the next wait is longer);
     // accepted, he takes a seat, temporary waiters feed him, then he leaves with an award and frees the seat.
     [Fact]

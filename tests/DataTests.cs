@@ -14,7 +14,7 @@ public class DataTests
         typeof(GameManager_Database).GetMethod("loadDataXml", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
     }
 
-    // Job 2: every table loads from its shipped file, and every id one table names is found in the table it points to.
+    // Every table loads from its shipped file, and every id one table names is found in the table it points to.
     [Fact]
     public void TablesLoadFromShippedFilesAndTheirIdsResolve()
     {

@@ -57,7 +57,7 @@ public class FishingTests
     }
     #endregion
 
-    // Job 14: fishing opens at its role level; a shadow click casts (cat animation), the fish bites (shadow animation),
+    // Fishing opens at its role level; a shadow click casts (cat animation), the fish bites (shadow animation),
     // struggles, is reeled out and shown; its award comes from the shadow's list and a new shadow takes its place.
     [Fact]
     public void ShadowClickCatchesAFishWithAnAwardFromItsList()

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using static TestWorld;
 
-// Jobs 6 and 7 as a player meets them: the map-through, map and "more" panels; the role level-up button and panel.
+// The next map and the role level as a player meets them: the map-through, map and "more" panels; the role level-up button and panel.
 [Collection("Game")]
 public class LevelTests
 {
@@ -42,7 +42,7 @@ public class LevelTests
     }
     #endregion
 
-    // Job 6: the first map is finished by a role level-up (same scene: the bar restarts with the next map and goes on
+    // The first map is finished by a role level-up (same scene: the bar restarts with the next map and goes on
     // selling under the main panel), the second by an upgrade (a new bar above; the reward doubled by ad; the camera
     // moves to it); each map-through pays its reward and shows the map panel, which unlocks the new map and closes;
     // after the last map the "more" panel shows.
@@ -108,7 +108,7 @@ public class LevelTests
         Assert.Equal(0, Debug.ExceptionCount);
     }
 
-    // Job 7: the level-up waits for its experience cost and spends it; the reward is doubled by ad; the max level stops.
+    // The level-up waits for its experience cost and spends it; the reward is doubled by ad; the max level stops.
     [Fact]
     public void RoleLevelUpSpendsItsExperienceDoublesByAdAndStopsAtMax()
     {

@@ -25,7 +25,7 @@ public class ProgressTests
         PlayerPrefs.SetString(SaveKey, JsonUtility.ToJson(record));
     }
 
-    // Job 3: a new game starts from RoleLib's currencies on the first map; its progress is saved and loads back at the next start with the offline income, capped by GameConfig.
+    // A new game starts from RoleLib's currencies on the first map; its progress is saved and loads back at the next start with the offline income, capped by GameConfig.
     [Fact]
     public void NewGameSavesAndLoadsBackWithOfflineIncome()
     {

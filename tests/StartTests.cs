@@ -5,7 +5,7 @@ using Xunit;
 [Collection("Game")]
 public class StartTests
 {
-    // Job 1: GameManager's loading runs through the UI, tables, player data, prefabs, atlases, the bars and the ads.
+    // GameManager's loading runs through the UI, tables, player data, prefabs, atlases, the bars and the ads.
     [Fact]
     public void LoadingRunsToTheMainPanelAndLoadsAnAd()
     {

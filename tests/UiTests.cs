@@ -26,7 +26,7 @@ public class UiTests
             .Count(i => Panel(UIPanelType.main).transform.GetChild(i).name == "ActionNode(Clone)");
     #endregion
 
-    // Job 11 (and the stack: push, GetPanel, pop with resume): the hairball opens a chest; claim or double by ad.
+    // The chest (and the stack: push, GetPanel, pop with resume): the hairball opens a chest; claim or double by ad.
     [Theory]
     [InlineData(false, 1)]
     [InlineData(true, 2)]
@@ -90,7 +90,7 @@ public class UiTests
         Assert.Null(Panel(UIPanelType.specialtyLevelUp));
     }
 
-    // Job 17: message dialogs run the confirm or the cancel callback, then close.
+    // Message dialogs run the confirm or the cancel callback, then close.
     [Theory]
     [InlineData("btn_confirm", "confirm")]
     [InlineData("btn_cancel", "cancel")]
@@ -146,7 +146,7 @@ public class UiTests
         Assert.Equal(before + 1500 * times, Player.GetMoneyAmount(DishesLib.BillingCurrency));
     }
 
-    // Job 8's end: the hot speed-up award is announced as token, and Panel_Main hides its counter.
+    // The hot speed-up's end: its award is announced as token, and Panel_Main hides its counter.
     [Fact]
     public void HotSpeedUpAwardHidesMainCounter()
     {
@@ -174,7 +174,7 @@ public class UiTests
         Assert.NotNull(Panel(UIPanelType.award));
     }
 
-    // Job 13: gold fish buy N minutes of income, after the confirm dialog; short of gold fish the card can't be clicked.
+    // Gold fish buy N minutes of income, after the confirm dialog; short of gold fish the card can't be clicked.
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
@@ -203,7 +203,7 @@ public class UiTests
         Assert.Equal(silver + income, Player.GetMoneyAmount("silver_fish"));
     }
 
-    // Job 16: role info's music and sound switches are saved; the test button adds 1000000.
+    // Role info's music and sound switches are saved; the test button adds 1000000.
     [Fact]
     public void RoleInfoSwitchesAreSaved()
     {
@@ -232,7 +232,7 @@ public class UiTests
         Assert.False(AudioManager.Am.BGMPlayer.isPlaying);
     }
 
-    // Job 16: reset deletes the save and quits; the next start is a new game.
+    // Reset deletes the save and quits; the next start is a new game.
     [Fact]
     public void ResetDeletesTheSaveAndTheNextStartIsANewGame()
     {
@@ -251,7 +251,7 @@ public class UiTests
         Assert.NotNull(Panel(UIPanelType.guide));
     }
 
-    // Job 12: the collection shows owned specialties; the detail card opens from an owned one.
+    // The specialty collection shows owned specialties; the detail card opens from an owned one.
     [Fact]
     public void SpecialtyCollectionOpensDetailOfOwnedDish()
     {
@@ -276,7 +276,7 @@ public class UiTests
         Assert.NotNull(Panel(UIPanelType.specialty));
     }
 
-    // Job 15: the guide shows on first play; skip ends it and is saved.
+    // The guide shows on first play; skip ends it and is saved.
     [Fact]
     public void GuideShowsOnFirstPlayAndSkipIsSaved()
     {
@@ -290,7 +290,7 @@ public class UiTests
         Assert.True(JsonUtility.FromJson<RecordPlayer>(PlayerPrefs.GetString("chuanchuan_save")).guidePlayed);
     }
 
-    // Job 15: next walks the butterfly through every guide position, then the guide ends.
+    // Next walks the butterfly through every guide position, then the guide ends.
     [Fact]
     public void GuideNextWalksEveryStep()
     {
@@ -306,7 +306,7 @@ public class UiTests
         Assert.True(Player.GuidePlayed);
     }
 
-    // Job 14's end: the fishing awards of one specialty count together for its star-up, shown back on the main panel.
+    // Fishing's end: the fishing awards of one specialty count together for its star-up, shown back on the main panel.
     [Fact]
     public void FishingAcquireCountsSpecialtyAwardsTogetherForStarUp()
     {
