@@ -64,8 +64,8 @@ public class Contral_General : MonoBehaviour
     {
         if (amount <= 0) return;
 
-        long soft = GameManager.M_DataRt.PlayerData.AddMoney(currentId, amount);
-        if(soft > 0) {
+        long addedAmount = GameManager.M_DataRt.PlayerData.AddMoney(currentId, amount);
+        if(addedAmount > 0) {
             EventHelper.Dispatch(GameEventType.Income, currentId, amount, refreshMoneyAtonce);
         }
 

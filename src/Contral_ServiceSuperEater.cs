@@ -18,10 +18,10 @@ public class Contral_ServiceSuperEater : MonoBehaviour
         // 临时服务员逻辑
         if (superEaterId >= 0)
         {
-            foreach (var item in tempWaiters)
+            foreach (var waiterId in tempWaiters)
             {
-                DataRt_Waiter p = GameManager.M_Database.Lib_Waiters.GetWaiter(item);
-                p.UpdateWorking();
+                DataRt_Waiter waiter = GameManager.M_Database.Lib_Waiters.GetWaiter(waiterId);
+                waiter.UpdateWorking();
             }
 
             if (firstWaiterArrive)
@@ -64,11 +64,11 @@ public class Contral_ServiceSuperEater : MonoBehaviour
         for (int i = 0; i < 4; i++)
         {
             string waiterId = _bar.DataRt.ProtoData.WaiterList[0];
-            DataRt_Waiter tempWaiterId = GameManager.M_Database.Productor_Waiter.CreateWaiterByName(waiterId);
-            tempWaiterId.SetPos(WaiterInitPos());
-            tempWaiters.Add(tempWaiterId.ID);
-            tempWaiterId.State = DataRt_Waiter.WaiterState.servingDish;
-            tempWaiterId.Role.WalkWithDish();
+            DataRt_Waiter tempWaiter = GameManager.M_Database.Productor_Waiter.CreateWaiterByName(waiterId);
+            tempWaiter.SetPos(WaiterInitPos());
+            tempWaiters.Add(tempWaiter.ID);
+            tempWaiter.State = DataRt_Waiter.WaiterState.servingDish;
+            tempWaiter.Role.WalkWithDish();
 
             string dishId = _bar.RandomDishId();
             DataRt_SnackOrder order = GameManager.M_Database.Productor_Order.ProductOrder(dishId, 0, DataRt_SnackOrder.OrderType.normal);
@@ -76,7 +76,7 @@ public class Contral_ServiceSuperEater : MonoBehaviour
             order.CustomerID = superEaterId;
             order.ShowSprite(true);
             order.State = DataRt_SnackOrder.OrderState.beingServed;
-            tempWaiterId.Order = order;
+            tempWaiter.Order = order;
         }
     }
     // 第一个临时服务员到超吃身边之后
@@ -101,16 +101,16 @@ public class Contral_ServiceSuperEater : MonoBehaviour
             {
                 preFirstWaiter.Role.WalkWithEmptyDish();
 
-                foreach (var item in tempWaiters)
+                foreach (var waiterId in tempWaiters)
                 {
-                    DataRt_Waiter p = GameManager.M_Database.Lib_Waiters.GetWaiter(item);
-                    p.Role.WalkWithEmptyDish();
+                    DataRt_Waiter waiter = GameManager.M_Database.Lib_Waiters.GetWaiter(waiterId);
+                    waiter.Role.WalkWithEmptyDish();
                 }
 
-                Vector3 temp = GetLeavePos();
+                Vector3 leavePos = GetLeavePos();
                 GameManager.M_Move.AddWayFinding(_bar.Scene,
                     preFirstWaiter.Role.gameObject,
-                    temp,
+                    leavePos,
                     () =>
                     {
                         GameManager.M_Database.Productor_Waiter.DestoryWaiter(preFirstWaiter);
@@ -137,8 +137,7 @@ public class Contral_ServiceSuperEater : MonoBehaviour
     {
         DataRt_Customer superEater = GameManager.M_Database.Lib_Customers.GetCustomer(superEaterId);
 
-        long temp1 = MapLevelLib.GetIncomePerMinu();
-        long income = temp1 * 30 / 60;
+        long income = MapLevelLib.GetIncomePerMinu() * 30 / 60;
 
         _bar.SeeOffSuperEater(superEater);
         GameManager.M_UI.PushPanel(UIPanelType.award, new object[] { AwardType_UI.superEater, DishesLib.BillingCurrency, income });
@@ -169,15 +168,15 @@ public class Contral_ServiceSuperEater : MonoBehaviour
 
         for (int i = 0; i < tempWaiters.Count; i++)
         {
-            Vector3 posTemp = GetQueuePos(i);
-            DataRt_Waiter waiterE = GameManager.M_Database.Lib_Waiters.GetWaiter(tempWaiters[i]);
+            Vector3 queuePos = GetQueuePos(i);
+            DataRt_Waiter waiter = GameManager.M_Database.Lib_Waiters.GetWaiter(tempWaiters[i]);
             if (i == 0)
             {
                 GameManager.M_Move.AddWayFinding(_bar.Scene,
-                    waiterE.Role.gameObject,
-                    posTemp,
+                    waiter.Role.gameObject,
+                    queuePos,
                     () => {
-                        waiterE.Role.Stand();
+                        waiter.Role.Stand();
                         firstWaiterArrive = true;
                     },
                     true
@@ -186,10 +185,10 @@ public class Contral_ServiceSuperEater : MonoBehaviour
             else
             {
                 GameManager.M_Move.AddWayFinding(_bar.Scene,
-                    waiterE.Role.gameObject,
-                    posTemp,
+                    waiter.Role.gameObject,
+                    queuePos,
                     () => {
-                        waiterE.Role.Stand();
+                        waiter.Role.Stand();
                     },
                     true
                 );
@@ -202,9 +201,9 @@ public class Contral_ServiceSuperEater : MonoBehaviour
     {
         
         string waiterId = _bar.DataRt.ProtoData.WaiterList[0];
-        DataRt_Waiter tempWaiterId = GameManager.M_Database.Productor_Waiter.CreateWaiterByName(waiterId);
-        tempWaiterId.SetPos(WaiterInitPos());
-        tempWaiterId.Role.WalkWithDish();
+        DataRt_Waiter tempWaiter = GameManager.M_Database.Productor_Waiter.CreateWaiterByName(waiterId);
+        tempWaiter.SetPos(WaiterInitPos());
+        tempWaiter.Role.WalkWithDish();
 
         string dishId = _bar.RandomDishId();
         DataRt_SnackOrder order = GameManager.M_Database.Productor_Order.ProductOrder(dishId, 0, DataRt_SnackOrder.OrderType.normal);
@@ -213,9 +212,9 @@ public class Contral_ServiceSuperEater : MonoBehaviour
         order.ShowSprite(true);
         order.State = DataRt_SnackOrder.OrderState.beingServed;
 
-        tempWaiterId.Order = order;
-        tempWaiterId.State = DataRt_Waiter.WaiterState.servingDish;
-        tempWaiters.Add(tempWaiterId.ID);
+        tempWaiter.Order = order;
+        tempWaiter.State = DataRt_Waiter.WaiterState.servingDish;
+        tempWaiters.Add(tempWaiter.ID);
     }
 
     private Vector3 WaiterInitPos()
@@ -223,46 +222,46 @@ public class Contral_ServiceSuperEater : MonoBehaviour
         DataRt_Customer superEater = GameManager.M_Database.Lib_Customers.GetCustomer(superEaterId);
         if (superEater != null)
         {
-            Vector3 temp1 = _bar.Scene.GetSuperEaterServePosBySeatIndex(superEater.SeatNumber);
+            Vector3 servePos = _bar.Scene.GetSuperEaterServePosBySeatIndex(superEater.SeatNumber);
 
             if (queDirection == Vector2.left)
             {
-                Vector3 temp2 = temp1;
-                temp2.x = _bar.Scene.GetLeft();
+                Vector3 edgePos = servePos;
+                edgePos.x = _bar.Scene.GetLeft();
                 if (tempWaiters.Count == 0)
                 {
-                    return temp2;
+                    return edgePos;
                 }
                 else
                 {
                     DataRt_Waiter last = GameManager.M_Database.Lib_Waiters.GetWaiter(tempWaiters[tempWaiters.Count - 1]);
-                    Vector3 temp3 = last.Role.transform.position;
-                    temp3.x -= 1.2f;
-                    if (temp3.x > temp2.x)
+                    Vector3 behindLastPos = last.Role.transform.position;
+                    behindLastPos.x -= 1.2f;
+                    if (behindLastPos.x > edgePos.x)
                     {
-                        temp3.x = temp2.x;
+                        behindLastPos.x = edgePos.x;
                     }
-                    return temp3;
+                    return behindLastPos;
                 }
             }
             else
             {
-                Vector3 temp2 = temp1;
-                temp2.x = _bar.Scene.GetRight();
+                Vector3 edgePos = servePos;
+                edgePos.x = _bar.Scene.GetRight();
                 if (tempWaiters.Count == 0)
                 {
-                    return temp2;
+                    return edgePos;
                 }
                 else
                 {
                     DataRt_Waiter last = GameManager.M_Database.Lib_Waiters.GetWaiter(tempWaiters[tempWaiters.Count - 1]);
-                    Vector3 temp3 = last.Role.transform.position;
-                    temp3.x += 1.2f;
-                    if (temp3.x < temp2.x)
+                    Vector3 behindLastPos = last.Role.transform.position;
+                    behindLastPos.x += 1.2f;
+                    if (behindLastPos.x < edgePos.x)
                     {
-                        temp3.x = temp2.x;
+                        behindLastPos.x = edgePos.x;
                     }
-                    return temp3;
+                    return behindLastPos;
                 }
             }
         }
@@ -273,18 +272,18 @@ public class Contral_ServiceSuperEater : MonoBehaviour
         DataRt_Customer superEater = GameManager.M_Database.Lib_Customers.GetCustomer(superEaterId);
         if (superEater != null)
         {
-            Vector3 temp1 = _bar.Scene.GetSuperEaterServePosBySeatIndex(superEater.SeatNumber);
+            Vector3 leavePos = _bar.Scene.GetSuperEaterServePosBySeatIndex(superEater.SeatNumber);
 
             if (queDirection == Vector2.left)
             {
-                temp1.x = _bar.Scene.GetRight();
+                leavePos.x = _bar.Scene.GetRight();
             }
             else
             {
 
-                temp1.x = _bar.Scene.GetLeft();
+                leavePos.x = _bar.Scene.GetLeft();
             }
-            return temp1;
+            return leavePos;
         }
         else return Vector3.zero;
     }
@@ -293,17 +292,17 @@ public class Contral_ServiceSuperEater : MonoBehaviour
         DataRt_Customer superEater = GameManager.M_Database.Lib_Customers.GetCustomer(superEaterId);
         if (superEater != null)
         {
-            Vector3 temp1 = _bar.Scene.GetSuperEaterServePosBySeatIndex(superEater.SeatNumber);
+            Vector3 queuePos = _bar.Scene.GetSuperEaterServePosBySeatIndex(superEater.SeatNumber);
 
             if (queDirection == Vector2.left)
             {
-                temp1.x -= 0.9f * i;
+                queuePos.x -= 0.9f * i;
             }
             else
             {
-                temp1.x += 0.9f * i;
+                queuePos.x += 0.9f * i;
             }
-            return temp1;
+            return queuePos;
         }
         else return Vector3.zero;
     }
@@ -318,18 +317,18 @@ public class Contral_ServiceSuperEater : MonoBehaviour
         }
         else
         {
-            DataRt_Customer temp = GameManager.M_Database.Lib_Customers.GetCustomer(superEaterId);
-            if (temp != null)
+            DataRt_Customer superEater = GameManager.M_Database.Lib_Customers.GetCustomer(superEaterId);
+            if (superEater != null)
             {
                 GameManager.M_Database.Lib_Customers.RemoveCustomer(superEaterId);
-                GameManager.M_Database.Productor_Customers.DestroyCustomer(temp);
+                GameManager.M_Database.Productor_Customers.DestroyCustomer(superEater);
             }
 
             superEaterId = -1;
 
-            foreach (var item in tempWaiters)
+            foreach (var waiterId in tempWaiters)
             {
-                GameManager.M_Database.Productor_Waiter.DestoryWaiterById(item);
+                GameManager.M_Database.Productor_Waiter.DestoryWaiterById(waiterId);
             }
             tempWaiters.Clear();
 

@@ -122,7 +122,6 @@ public class Contral_SnackBar : MonoBehaviour
 
             for (int i = 0; i < _scene.Tables.Count; i++)
             {
-                int index = i;
                 _scene.Tables[i].SetUnlockButtonOnClick(OnUnlockTable);
                 _scene.Tables[i].SetAdUnlockButtonClick(OnAdUnlockTable);
             }
@@ -831,7 +830,6 @@ public class Contral_SnackBar : MonoBehaviour
         else
         {
             theOrder.State = DataRt_SnackOrder.OrderState.beingServed;
-            DataRt_Customer customer = GameManager.M_Database.Lib_Customers.GetCustomer(theOrder.CustomerID);
 
             waiterGroup.Carry();
 
@@ -919,17 +917,17 @@ public class Contral_SnackBar : MonoBehaviour
         if (customer.BarID != DataRtID) return;
         if (customer != null)
         {
-            DataRt_SnackOrder epOrder = GameManager.M_Database.Lib_Orders.GetOrder(customer.OrderID);
+            DataRt_SnackOrder customerOrder = GameManager.M_Database.Lib_Orders.GetOrder(customer.OrderID);
             //Special Order Done
-            if (epOrder == null)
+            if (customerOrder == null)
             {
                 Debug.LogError("订单不存在");
                 return;
             }
 
-            if (epOrder.Type == DataRt_SnackOrder.OrderType.special)
+            if (customerOrder.Type == DataRt_SnackOrder.OrderType.special)
             {
-                if (curSpecialtyOrder != null && curSpecialtyOrder == epOrder)
+                if (curSpecialtyOrder != null && curSpecialtyOrder == customerOrder)
                 {
                     curSpecialtyOrder.OnFinished();
                     OnClearAnOrderEnd(curSpecialtyOrder);
@@ -1022,13 +1020,11 @@ public class Contral_SnackBar : MonoBehaviour
 
             if (orderToReceive != null)
             {
-                DataRt_Customer customer = GameManager.M_Database.Lib_Customers.GetCustomer(orderToReceive.CustomerID);
                 SendWaiterToTask(theWaiter.ID);
                 GameManager.M_Move.RemoveWayFinding(theWaiter.Role.gameObject);
 
                 theWaiter.GotoRecieveOrder(orderToReceive);
                 orderToReceive.ToBeReceivedByWaiter(theWaiter);
-                Vector2 direction = Vector2.left;
                 Vector3 customerPos = _scene.GetServePosBySeatIndex(orderToReceive.SeatNumber);
                 DataRt_Customer theCustomer = GameManager.M_Database.Lib_Customers.GetCustomer(orderToReceive.CustomerID);
                 GameManager.M_Move.AddWayFinding(_scene,
@@ -1045,7 +1041,6 @@ public class Contral_SnackBar : MonoBehaviour
             }
             else if (orderToServe != null)
             {
-                DataRt_Customer customer = GameManager.M_Database.Lib_Customers.GetCustomer(orderToServe.CustomerID);
                 SendWaiterToTask(theWaiter.ID);
                 GameManager.M_Move.RemoveWayFinding(theWaiter.Role.gameObject);
                 theWaiter.State = DataRt_Waiter.WaiterState.takingDish;
@@ -1145,14 +1140,14 @@ public class Contral_SnackBar : MonoBehaviour
 
     public void ServeASuperCustomer()
     {
-        int empty = GetEmptySeat();
-        if (empty < 0) return;
+        int seatNumber = GetEmptySeat();
+        if (seatNumber < 0) return;
         DataRt_Customer superEater = GameManager.M_Database.Productor_Customers.CreateCustomer(DataRt.ProtoData.SuperEater, CustomerType.normal);
         superEater.BarID = DataRtID;
-        superEater.SetSeatNumber(empty);
-        superEater.SetPos(_scene.GetSuperEaterSitPosBySeatIndex(empty));
-        superEater.Role.Turn(_scene.GetSitDirectionBySeatIndex(empty));
-        seatOccupiedData[empty] = superEater.ID;
+        superEater.SetSeatNumber(seatNumber);
+        superEater.SetPos(_scene.GetSuperEaterSitPosBySeatIndex(seatNumber));
+        superEater.Role.Turn(_scene.GetSitDirectionBySeatIndex(seatNumber));
+        seatOccupiedData[seatNumber] = superEater.ID;
         contral_ServiceSuperEater.ServeASpecialCustomer(superEater);
 
 
@@ -1225,17 +1220,17 @@ public class Contral_SnackBar : MonoBehaviour
     {
         if (theType == DataRt_SnackOrder.OrderType.normal)
         {
-            List<string> arr = DataRt.GetUnlockDishId();
-            int index = UnityEngine.Random.Range(0, arr.Count);
-            return arr[index];
+            List<string> dishIds = DataRt.GetUnlockDishId();
+            int index = UnityEngine.Random.Range(0, dishIds.Count);
+            return dishIds[index];
         }
         else
         {
-            List<string> arr = GameManager.M_DataRt.PlayerData.GetUnlockSpecialtyIds();
-            if (arr.Count > 0)
+            List<string> dishIds = GameManager.M_DataRt.PlayerData.GetUnlockSpecialtyIds();
+            if (dishIds.Count > 0)
             {
-                int index = UnityEngine.Random.Range(0, arr.Count);
-                return arr[index];
+                int index = UnityEngine.Random.Range(0, dishIds.Count);
+                return dishIds[index];
 
             }
             else
@@ -1270,9 +1265,9 @@ public class Contral_SnackBar : MonoBehaviour
     }
     public string RandomDishId()
     {
-        List<string> arr = DataRt.GetUnlockDishId();
-        int index = UnityEngine.Random.Range(0, arr.Count);
-        return arr[index];
+        List<string> dishIds = DataRt.GetUnlockDishId();
+        int index = UnityEngine.Random.Range(0, dishIds.Count);
+        return dishIds[index];
     }
     int GetDishLevelById(string dishId, DataRt_SnackOrder.OrderType orderType)
     {
@@ -1606,10 +1601,10 @@ public class Contral_SnackBar : MonoBehaviour
     {
         ChefProto chefData = ChefLib.GetProtoById(chefName);
         DataRt_Chef chef = new DataRt_Chef();
-        GameObject obj = GameManager.M_Prefab.NewChef(chefData.Sprite);
-        obj.SetActive(true);
-        obj.transform.parent = transform;
-        chef.Role = obj.GetComponent<Probe_Helper_Role>() as Probe_Helper_Role;
+        GameObject chefObj = GameManager.M_Prefab.NewChef(chefData.Sprite);
+        chefObj.SetActive(true);
+        chefObj.transform.parent = transform;
+        chef.Role = chefObj.GetComponent<Probe_Helper_Role>();
         GameManager.M_Database.Lib_Waiters.AddChef(chef);
         chef.Role.SetTimeScale(DataRt.ChefTimeScale);
         chefList.Add(chef.ID);
@@ -1624,7 +1619,7 @@ public class Contral_SnackBar : MonoBehaviour
 
     public void initCustomers()
     {
-        int num = GetInitCustomerNum();
+        int initCustomerNum = GetInitCustomerNum();
         DataRt_Customer.CustomerState[] states = new DataRt_Customer.CustomerState[]{
         DataRt_Customer.CustomerState.sittingIn,
         DataRt_Customer.CustomerState.waitingToOrder,
@@ -1632,7 +1627,7 @@ public class Contral_SnackBar : MonoBehaviour
         DataRt_Customer.CustomerState.havingMeal,
         DataRt_Customer.CustomerState.done
         };
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < initCustomerNum; i++)
         {
             int index = UnityEngine.Random.Range(0, DataRt.ProtoData.CustomerList.Count);
             string customerId = DataRt.ProtoData.CustomerList[index];
@@ -1849,8 +1844,7 @@ public class Contral_SnackBar : MonoBehaviour
     {
         if (DataRt.ChefSpeedUpTimeLeft_AD > 0)
         {
-            bool consumeCheck = DataRt.ConsumeChefSpeedUpTimeAD(Time.deltaTime);
-            if (!consumeCheck)
+            if (!DataRt.ConsumeChefSpeedUpTimeAD(Time.deltaTime))
             {
                 SetOffPressSpeedUp();
             }
@@ -1957,11 +1951,11 @@ public class Contral_SnackBar : MonoBehaviour
             DataRt_Customer customer = GameManager.M_Database.Lib_Customers.GetCustomer(data.Value);
             if (customer != null)
             {
-                DataRt_SnackOrder epOrder = GameManager.M_Database.Lib_Orders.GetOrder(customer.OrderID);
-                if (epOrder != null)
+                DataRt_SnackOrder customerOrder = GameManager.M_Database.Lib_Orders.GetOrder(customer.OrderID);
+                if (customerOrder != null)
                 {
-                    GameManager.M_Database.Lib_Orders.RemoveOrder(epOrder.ID);
-                    GameManager.M_Database.Productor_Order.DestroyOrder(epOrder, false);
+                    GameManager.M_Database.Lib_Orders.RemoveOrder(customerOrder.ID);
+                    GameManager.M_Database.Productor_Order.DestroyOrder(customerOrder, false);
                 }
 
 
