@@ -222,7 +222,7 @@ public class Contral_Fishing : MonoBehaviour
                 AudioManager.Am.PlaySoundFishing("Sound/outWater");
             });
             sequence.Insert(timeUp, realFish.transform.DOMoveY(destY, phase2).SetEase(Ease.InSine));
-            sequence.Insert(timeUp, realFish.transform.DORotate(new Vector3(0, 0, 0), phase2));
+            sequence.Insert(timeUp, realFish.transform.DORotate(Vector3.zero, phase2));
             sequence.onComplete = () => {
                 fishHelper.BindBone(fishingCat);
                 fishingCat.CatchFish(() => {

@@ -44,8 +44,7 @@ public class DishPanel : Node
         {
             foreach (Text childText in GetNode("btnGroup").GetComponentsInChildren<Text>())
             {
-                string str = string.Format("x {0}", BigNum.ToLargeNum(needConsume));
-                childText.text = str;
+                childText.text = string.Format("x {0}", BigNum.ToLargeNum(needConsume));
             }
         }
 
@@ -96,12 +95,11 @@ public class DishPanel : Node
         }
     }
 
-    private void tipAddPrice(int priceAdd)
+    private void tipAddPrice(int newPrice)
     {
         GameObject tip = GetNode("tip");
         tip.gameObject.SetActive(true);
-        Text tipTxt = tip.GetComponent<Text>();
-        tipTxt.text = BigNum.ToLargeNum(priceAdd);
+        tip.GetComponent<Text>().text = BigNum.ToLargeNum(newPrice);
 
         Sequence sequence = DOTween.Sequence();
         sequence.Append(tip.transform.DOLocalMoveY(80, 1));

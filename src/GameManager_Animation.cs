@@ -36,7 +36,7 @@ public class GameManager_Animation : MonoBehaviour
         newNode.transform.position = startPos;
 
         newNode.transform.localScale = Vector3.one;
-        newNode.transform.localRotation = Quaternion.Euler(0,0,0);
+        newNode.transform.localRotation = Quaternion.identity;
         var seq = DOTween.Sequence();
         seq.Append(newNode.transform.DOMove(endPos, 1));
         seq.Join(newNode.transform.DOScale(Vector3.one * 0.2f, 1));
@@ -55,7 +55,7 @@ public class GameManager_Animation : MonoBehaviour
         var newNode = GetNode();
         Sprite sprite = GameManager.M_SpriteAtlas.GetSprite("food", spriteId);
         newNode.transform.localScale = Vector3.one;
-        newNode.transform.localRotation = Quaternion.Euler(0,0,0);
+        newNode.transform.localRotation = Quaternion.identity;
         newNode.GetComponent<Probe_Helper_Order>().SetMotionNode(MotionType.BeginCook, sprite);
         newNode.GetComponent<Probe_Helper_Order>().SetSortingOrder(1000);
         newNode.GetComponent<Probe_Helper_Order>().ShowEffect(true);
@@ -74,7 +74,7 @@ public class GameManager_Animation : MonoBehaviour
         newNode.transform.localScale = Vector3.one;
         Sprite sprite = GameManager.M_SpriteAtlas.GetSprite("food", spriteId);
         newNode.transform.localScale = Vector3.one;
-        newNode.transform.localRotation = Quaternion.Euler(0,0,0);
+        newNode.transform.localRotation = Quaternion.identity;
         newNode.GetComponent<Probe_Helper_Order>().SetMotionNode(MotionType.CookOver, sprite);
         newNode.GetComponent<Probe_Helper_Order>().SetSortingOrder(1000);
         newNode.GetComponent<Probe_Helper_Order>().ShowEffect(true);

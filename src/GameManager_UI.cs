@@ -27,7 +27,7 @@ public class GameManager_UI : MonoBehaviour
                 panelInfos.Add(item.GetComponent<BasePanel>().name, item.GetComponent<BasePanel>());
         }
 #endif
-        PanelMainLoading = GameManager.UICanvas.GetComponentInChildren<UILoading>(true);
+        loadingUI = GameManager.UICanvas.GetComponentInChildren<UILoading>(true);
     }
 
     private static bool isPushing = false;
@@ -48,7 +48,7 @@ public class GameManager_UI : MonoBehaviour
         panelBase.transform.localPosition = Vector3.zero;
         if (panelType == UIPanelType.main)
         {
-            uiPanel = (Panel_Main)panelBase;
+            mainPanel = (Panel_Main)panelBase;
         }
         panelBase.SetData(parameters);
 
@@ -56,11 +56,11 @@ public class GameManager_UI : MonoBehaviour
 
 
 
-    private Panel_Main uiPanel = null;
+    private Panel_Main mainPanel = null;
 
     public Panel_Main GetMainPanel()
     {
-        return uiPanel;
+        return mainPanel;
     }
 
     public void PopPanel()
@@ -86,12 +86,12 @@ public class GameManager_UI : MonoBehaviour
     //管理信息显示
 
     #region mainPanel
-    private UILoading PanelMainLoading = null;
+    private UILoading loadingUI = null;
     public UILoading LoadingUI
     {
         get
         {
-            return PanelMainLoading;
+            return loadingUI;
         }
     }
 

@@ -42,11 +42,11 @@ public class Panel_Acquire : BasePanel
         List<AwardMotionData> motionData = new List<AwardMotionData>();
         for (int i = 0; i < awardList.Count; i++)
         {
-            AwardMotionData a = new AwardMotionData();
-            a.awardData = awardList[i];
-            Vector3 wpos = GetNode("CardList").transform.GetChild(i + 1).TransformPoint(new Vector3(0, 0, 0));
-            a.posStart = base.transform.InverseTransformPoint(wpos);
-            motionData.Add(a);
+            AwardMotionData motion = new AwardMotionData();
+            motion.awardData = awardList[i];
+            Vector3 wpos = GetNode("CardList").transform.GetChild(i + 1).TransformPoint(Vector3.zero);
+            motion.posStart = base.transform.InverseTransformPoint(wpos);
+            motionData.Add(motion);
         }
         //天赋升星信息: 同一特色菜的奖励合计后比较星级
         Dictionary<string, long> speAdded = new Dictionary<string, long>();

@@ -8,8 +8,7 @@ public class Panel_Guide : BasePanel
 
     protected void Start()
     {
-        Tweener tweener = GetNode("waite_text").GetComponent<Text>().DOText("......", 2f);
-        tweener.SetLoops(-1);
+        GetNode("waite_text").GetComponent<Text>().DOText("......", 2f).SetLoops(-1);
         GetNode("waite_text").SetActive(false);
     }
 
@@ -52,7 +51,7 @@ public class Panel_Guide : BasePanel
             Vector3 pos= panel_Main.GetGuidePos(index);
             if (pos.y > 0)
             {
-                (GetNode("tipPanel").transform as RectTransform).anchoredPosition = new Vector3(0, 0);
+                (GetNode("tipPanel").transform as RectTransform).anchoredPosition = Vector2.zero;
             }
             else
             {

@@ -131,8 +131,7 @@ public class Panel_Main : BasePanel
 			}
 			else
 			{
-				int seconds = countDown;
-				GetNode("txt_seCountDown").SetTextMeshNum(seconds);
+				GetNode("txt_seCountDown").SetTextMeshNum(countDown);
 			}
 		}
 		var rt = MapLevelLib.GetRtById(hotSpeedUpBarId);
@@ -210,16 +209,16 @@ public class Panel_Main : BasePanel
 		var rt = MapLevelLib.GetNewestMapRt();
 		var currenciId = rt.ProtoData.OpenChestCost.CurrentID;
 		var currentNum = GameManager.M_DataRt.PlayerData.GetMoneyAmount(currenciId);
-		var speedupPrice = rt.ProtoData.OpenChestCost.Price;
-		var sp = currentNum >= speedupPrice ? GameManager.M_SpriteAtlas.GetSprite("ui", "icon_box") : GameManager.M_SpriteAtlas.GetSprite("ui", "icon_bell");
+		var chestPrice = rt.ProtoData.OpenChestCost.Price;
+		var sp = currentNum >= chestPrice ? GameManager.M_SpriteAtlas.GetSprite("ui", "icon_box") : GameManager.M_SpriteAtlas.GetSprite("ui", "icon_bell");
 		GetNode("panel_hairball").transform.Find("icon").gameObject.SetSprite_Image(sp);
 		
-		GetNode("panel_hairball").transform.Find("Text").gameObject.SetText(string.Format("{0}/{1}", currentNum, speedupPrice));
-		GetNode("panel_hairball").transform.Find("Progress").gameObject.SetProcess_Image((float)currentNum/speedupPrice);
+		GetNode("panel_hairball").transform.Find("Text").gameObject.SetText(string.Format("{0}/{1}", currentNum, chestPrice));
+		GetNode("panel_hairball").transform.Find("Progress").gameObject.SetProcess_Image((float)currentNum/chestPrice);
 		GetNode("panel_hairball").transform.Find("Button").gameObject.SetListener_Button(()=>{
 			OnOpenChestClick();});
-		GetNode("panel_hairball").transform.Find("Button").gameObject.SetInteractable_Button(currentNum >= speedupPrice);
-		GetNode("eff_openChest").SetActive(currentNum >= speedupPrice);
+		GetNode("panel_hairball").transform.Find("Button").gameObject.SetInteractable_Button(currentNum >= chestPrice);
+		GetNode("eff_openChest").SetActive(currentNum >= chestPrice);
 	}
 
 	public void SetSpeedUpPanel()
@@ -588,7 +587,7 @@ public class Panel_Main : BasePanel
 		else if(currentId == "gold_fish") target = GetNode("icon_goldFish").transform;
 		if(target == null) return;
 
-		Vector3 targetPos = transform.InverseTransformPoint(target.TransformPoint(new Vector3(0, 0, 0)));
+		Vector3 targetPos = transform.InverseTransformPoint(target.TransformPoint(Vector3.zero));
 		var protoData = CurrentLib.GetProtoById(currentId);
 		float distance = (posStart - targetPos).magnitude;
 		//速度
@@ -599,10 +598,9 @@ public class Panel_Main : BasePanel
 		float time = 0.07f;
 		for(int i = 0 ; i < 3 ; i++)
 		{
-			int index = i;
 			GameObject go = NewActionNode(posStart);
 			go.GetComponent<Image>().sprite = GameManager.M_SpriteAtlas.GetSprite("ui", protoData.Sprite);
-			float t = time*index;
+			float t = time*i;
 			seq.Insert(t, go.transform.DOLocalMove(targetPos, speed));
 			seq.InsertCallback(t+speed, ()=>
 			{
@@ -620,7 +618,7 @@ public class Panel_Main : BasePanel
 			sp = GameManager.M_SpriteAtlas.GetSprite("food", protoData.GetShowSprite());
 		}
 
-		Vector3 targetPos = transform.InverseTransformPoint(GetNode("btn_specialty").transform.TransformPoint(new Vector3(0, 0, 0)));
+		Vector3 targetPos = transform.InverseTransformPoint(GetNode("btn_specialty").transform.TransformPoint(Vector3.zero));
 		float distance = (posStart - targetPos).magnitude;
 		//速度
 		float speed = distance*0.7f/200f;
@@ -630,7 +628,7 @@ public class Panel_Main : BasePanel
 		go.transform.localScale = new Vector3(7, 7, 7);
 		var seq = DOTween.Sequence();
 		seq.Append(go.transform.DOLocalMove(targetPos, speed));
-		seq.Insert(0, go.transform.DOScale(new Vector3(1, 1, 1), speed));
+		seq.Insert(0, go.transform.DOScale(Vector3.one, speed));
 		seq.onComplete += ()=>
 		{
 			DestroyActionNode(go);
@@ -659,7 +657,7 @@ public class Panel_Main : BasePanel
 			float moveUpTime = upTime*0.5f;
 			addY += localPos.y;
 			//银鱼位置		
-			Vector3 targetPos = GetNode("icon_silverFish").transform.TransformPoint(new Vector3(0, 0, 0));
+			Vector3 targetPos = GetNode("icon_silverFish").transform.TransformPoint(Vector3.zero);
 			Vector3 target = transform.InverseTransformPoint(targetPos);
 			var seq = DOTween.Sequence();
 			seq.Append(go.transform.DOLocalMoveX(addX, upTime).SetEase(Ease.Linear));
@@ -667,7 +665,7 @@ public class Panel_Main : BasePanel
 			seq.Insert(0, go.transform.DOLocalMoveY(addY, moveUpTime).SetEase(Ease.OutCirc));
 			seq.Insert(moveUpTime, go.transform.DOLocalMoveY(localPos.y, moveUpTime).SetEase(Ease.InCirc));
 			seq.Append(go.transform.DOLocalMove(target, 0.8f));
-			seq.Insert(upTime, go.transform.DOLocalRotateQuaternion(Quaternion.Euler(0, 0, 0), moveUpTime));
+			seq.Insert(upTime, go.transform.DOLocalRotateQuaternion(Quaternion.identity, moveUpTime));
 			seq.onComplete = ()=>
 			{
 				DestroyActionNode(go);
@@ -686,8 +684,8 @@ public class Panel_Main : BasePanel
 		Vector3 localPos = WorldPosToLocal(worldPos);
 		GameObject go = NewActionNode(localPos);
 		go.GetComponent<Image>().sprite = sp;
-		Vector3 targetPos = GetNode("panel_catmint").transform.Find("icon").TransformPoint(new Vector3(0, 0, 0));
-		if(currentId == "hairball") targetPos = GetNode("panel_hairball").transform.Find("icon").TransformPoint(new Vector3(0, 0, 0));
+		Vector3 targetPos = GetNode("panel_catmint").transform.Find("icon").TransformPoint(Vector3.zero);
+		if(currentId == "hairball") targetPos = GetNode("panel_hairball").transform.Find("icon").TransformPoint(Vector3.zero);
 		Vector3 target = transform.InverseTransformPoint(targetPos);
 		var tweener = go.transform.DOLocalMove(target, 0.8f);
 		tweener.onComplete = ()=>
@@ -699,12 +697,12 @@ public class Panel_Main : BasePanel
 
 	public void PlayHotSpeedUpAction(Vector3 worldPos)
 	{
-		Vector3 targetPos = GetNode("panel_hotSpeedUp").transform.Find("icon").TransformPoint(new Vector3(0, 0, 0));
+		Vector3 targetPos = GetNode("panel_hotSpeedUp").transform.Find("icon").TransformPoint(Vector3.zero);
 		Vector3 target = transform.InverseTransformPoint(targetPos);
-		Vector3 worldPosTrans = WorldPosToLocal(worldPos);
-		GameObject go = NewActionNode(worldPosTrans);
+		Vector3 localPos = WorldPosToLocal(worldPos);
+		GameObject go = NewActionNode(localPos);
 		var seq = DOTween.Sequence();
-		Vector3 distance = worldPosTrans - target;
+		Vector3 distance = localPos - target;
 		float time = distance.magnitude/500f*2.5f;
 		var tweener = go.transform.DOLocalMove(target, time);
 		tweener.onComplete = ()=>
@@ -723,7 +721,7 @@ public class Panel_Main : BasePanel
 		else
 			newNode = Instantiate(transform.Find("ActionNode").gameObject, transform.Find("ActionNode").parent);
 		newNode.transform.localPosition = posBorn;
-		newNode.transform.localRotation = Quaternion.Euler(0, 0, 0);
+		newNode.transform.localRotation = Quaternion.identity;
 		newNode.SetActive(true);
 		return newNode;
 	}
@@ -771,6 +769,6 @@ public class Panel_Main : BasePanel
 			Vector3 tgPos = guidePosList[guideIndex].transform.TransformPoint(Vector3.zero);
 			return transform.InverseTransformPoint(tgPos);
 		}
-		else return new Vector3(0,0,0);
+		else return Vector3.zero;
 	}
 }

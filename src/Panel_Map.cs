@@ -80,8 +80,8 @@ public class Panel_Map : BasePanel
             if (orderPre >= 0)
                 objPre = GetNode("posPoints").transform.GetChild(orderPre * 3).gameObject;
             else objPre = GetNode("posPoints").transform.GetChild(0).gameObject;
-            Vector3 posTo1 = GetNode("cat").transform.parent.InverseTransformPoint(objPre.transform.TransformPoint(Vector3.zero));
-            GetNode("cat").transform.localPosition = posTo1;
+            Vector3 catPos = GetNode("cat").transform.parent.InverseTransformPoint(objPre.transform.TransformPoint(Vector3.zero));
+            GetNode("cat").transform.localPosition = catPos;
         }
         else
         {
@@ -89,8 +89,8 @@ public class Panel_Map : BasePanel
             if (orderNew >= 0)
                 objCur = GetNode("posPoints").transform.GetChild(orderNew * 3).gameObject;
             else objCur = GetNode("posPoints").transform.GetChild(0).gameObject;
-            Vector3 posTo1 = GetNode("cat").transform.parent.InverseTransformPoint(objCur.transform.TransformPoint(Vector3.zero));
-            GetNode("cat").transform.localPosition = posTo1;
+            Vector3 catPos = GetNode("cat").transform.parent.InverseTransformPoint(objCur.transform.TransformPoint(Vector3.zero));
+            GetNode("cat").transform.localPosition = catPos;
         }
     }
 
@@ -106,10 +106,10 @@ public class Panel_Map : BasePanel
     void DoMapUnlock()
     {
         int orderNew = MapLevelLib.GetUnlockOrderByProtoId(protoId);
-        int mapOrderPre = MapLevelLib.GetSceneOrder(protoId);
+        int sceneOrder = MapLevelLib.GetSceneOrder(protoId);
 
         //1地图解锁
-        GameObject mapIcon = GetNode("mapIcons").transform.GetChild(mapOrderPre).gameObject;
+        GameObject mapIcon = GetNode("mapIcons").transform.GetChild(sceneOrder).gameObject;
         mapIcon.SetColor_Image(Color.white);
 
         //2最新区域解锁

@@ -57,12 +57,11 @@ public class Panel_OpenChest : BasePanel
         List<AwardMotionData> motionData = new List<AwardMotionData>();
         for (int i = 0; i < awardList.Count; i++)
         {
-            AwardMotionData a = new AwardMotionData();
-            a.awardData = awardList[i];
-            Vector3 wpos = GetNode("CardList").transform.GetChild(i + 1).TransformPoint(new Vector3(0, 0, 0));
-            Vector3 poscard = base.transform.InverseTransformPoint(wpos);
-            a.posStart = poscard;
-            motionData.Add(a);
+            AwardMotionData motion = new AwardMotionData();
+            motion.awardData = awardList[i];
+            Vector3 wpos = GetNode("CardList").transform.GetChild(i + 1).TransformPoint(Vector3.zero);
+            motion.posStart = base.transform.InverseTransformPoint(wpos);
+            motionData.Add(motion);
         }
         //天赋升星信息
         List<string> starUpSpeId = new List<string>();
@@ -74,8 +73,8 @@ public class Panel_OpenChest : BasePanel
                 long count = GameManager.M_DataRt.PlayerData.GetSpecialtyCount(award.itemId);
                 long amountNew = count + award.amount * (doubleAward ? 2 : 1);
                 int levelNew = pro.GetStarLevel(amountNew);
-                int levelNse = pro.GetStarLevel(count);
-                if (levelNew != levelNse)
+                int levelOld = pro.GetStarLevel(count);
+                if (levelNew != levelOld)
                 {
                     starUpSpeId.Add(award.itemId);
                 }

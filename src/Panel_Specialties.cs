@@ -42,10 +42,10 @@ public class Panel_Specialties : BasePanel
                 var dish = GameObject.Instantiate(GetNode("dishPrefab"), row);
                 dish.SetActive(true);
                 int level = GameManager.M_DataRt.PlayerData.GetSpecialtyLevel(pair.Key);
-                var sprite1 = GameManager.M_SpriteAtlas.GetSprite("ui", "icon_shaokao_empty");
-                var sprite2 = GameManager.M_SpriteAtlas.GetSprite("food", pair.Value.Pic);
+                var emptySprite = GameManager.M_SpriteAtlas.GetSprite("ui", "icon_shaokao_empty");
+                var dishSprite = GameManager.M_SpriteAtlas.GetSprite("food", pair.Value.Pic);
 
-                dish.transform.Find("icon").gameObject.SetSprite_Image(level>0?sprite2 : sprite1);
+                dish.transform.Find("icon").gameObject.SetSprite_Image(level>0?dishSprite : emptySprite);
                 dish.transform.Find("stars").GetComponent<StarLevel>().SetStarLevel(level);
                 dish.transform.Find("name").gameObject.SetText(level>0? pair.Value.Name : "???");
                 dish.SetInteractable_Button(level>0);
@@ -76,9 +76,9 @@ public class Panel_Specialties : BasePanel
                     var dish = GameObject.Instantiate(GetNode("dishPrefab"), row);
                     dish.SetActive(true);
                     int level = 0;
-                    var sprite1 = GameManager.M_SpriteAtlas.GetSprite("ui", "icon_shaokao_empty");
+                    var emptySprite = GameManager.M_SpriteAtlas.GetSprite("ui", "icon_shaokao_empty");
 
-                    dish.transform.Find("icon").gameObject.SetSprite_Image(sprite1);
+                    dish.transform.Find("icon").gameObject.SetSprite_Image(emptySprite);
                     dish.transform.Find("stars").GetComponent<StarLevel>().SetStarLevel(level);
                     dish.transform.Find("name").gameObject.SetText("???");
                     dish.SetInteractable_Button(false);

@@ -62,11 +62,11 @@ public class SpecialtyCard : Node
             long curCount = GameManager.M_DataRt.PlayerData.GetSpecialtyCount(specialtyProtoId);
             long floorCount = proto.GetCountToLevel(level);
             long ceilingCount = proto.GetCountToLevel(level + 1);
-            int phase1 = (int)(curCount - floorCount);
-            int phase2 = (int)(ceilingCount - floorCount);
-            float p = (float)(phase1) / phase2;
-            GetNode("processBar").SetProcess_Image(p);
-            GetNode("processText").SetText(string.Format("{0}/{1}", phase1, phase2));
+            int countInLevel = (int)(curCount - floorCount);
+            int countForLevel = (int)(ceilingCount - floorCount);
+            float progress = (float)(countInLevel) / countForLevel;
+            GetNode("processBar").SetProcess_Image(progress);
+            GetNode("processText").SetText(string.Format("{0}/{1}", countInLevel, countForLevel));
 
             string priceUpTo = string.Format("售价升至{0}秒当前场景收益", proto.GetPriceTime(level + 1));
             GetNode("priceUpTo").SetText(priceUpTo);

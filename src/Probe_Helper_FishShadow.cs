@@ -124,6 +124,6 @@ public class Probe_Helper_FishShadow : MonoBehaviour
     public void Destroy(bool really = false)
     {
         isStruggling = false;
-        transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
+        transform.rotation = Quaternion.identity;
     }
 }

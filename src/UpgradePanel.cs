@@ -39,30 +39,30 @@ public class UpgradePanel : Node
         int waiterCountNext = barRt.ProtoData.WaiterCount(lvNow + 1);
         int speedMaxValue = barRt.ProtoData.WaiterSpeedIncreasePct(lvMax);
         bool isEnableUpgrade = upgradeConsume > 0 && (GameManager.M_DataRt.UpgradeMoneyAmount >= upgradeConsume);
-        bool isUpgradeable = upgradeConsume > 0 && (GameManager.M_DataRt.UpgradeMoneyAmount < upgradeConsume);
+        bool isUnableUpgrade = upgradeConsume > 0 && (GameManager.M_DataRt.UpgradeMoneyAmount < upgradeConsume);
         bool maxLv = (lvNow == lvMax);
 
         GetNode("btn_enable").SetActive(isEnableUpgrade);
-        GetNode("btn_unable").SetActive(isUpgradeable);
+        GetNode("btn_unable").SetActive(isUnableUpgrade);
         GetNode("btn_maxLv").SetActive(lvNow == lvMax);
         Sprite sprite = null;
         sprite = GameManager.M_SpriteAtlas.GetSprite("ui",
-            isUpgradeable ? "bg_information_pressed" : "bg_information");
+            isUnableUpgrade ? "bg_information_pressed" : "bg_information");
         GameObject sprGo = GetNode("bg");
         sprGo.SetSprite_Image(sprite);
 
         sprite = GameManager.M_SpriteAtlas.GetSprite("ui",
-            isUpgradeable ? "waiter_pressed" : "Waiter");
+            isUnableUpgrade ? "waiter_pressed" : "Waiter");
         sprGo = GetNode("icon");
         sprGo.SetSprite_Image(sprite);
 
         sprite = GameManager.M_SpriteAtlas.GetSprite("ui",
-            isUpgradeable ? "progress_bg_information_pressed" : "progress_bg_information");
+            isUnableUpgrade ? "progress_bg_information_pressed" : "progress_bg_information");
         sprGo = GetNode("processBar");
         sprGo.SetSprite_Image(sprite);
 
         sprite = GameManager.M_SpriteAtlas.GetSprite("ui",
-            isUpgradeable ? "progress_information_pressed" : "progress_information");
+            isUnableUpgrade ? "progress_information_pressed" : "progress_information");
         sprGo = GetNode("process");
         sprGo.SetSprite_Image(sprite);
 
@@ -96,9 +96,9 @@ public class UpgradePanel : Node
             sprGo.SetText(string.Format("+{0}%", speedPct));
         }
 
-        foreach (var l in objBtnGroup.transform.GetComponentsInChildren<Text>())
+        foreach (var priceText in objBtnGroup.transform.GetComponentsInChildren<Text>())
         {
-            l.text = upgradeConsume.ToLargeNum();
+            priceText.text = upgradeConsume.ToLargeNum();
         }
 
         GetNode("redPoint").SetActive(isEnableUpgrade);
@@ -123,30 +123,30 @@ public class UpgradePanel : Node
         int chefCount = barRt.ProtoData.ChefCount(lvNow);
         int chefCountNext = barRt.ProtoData.ChefCount(lvNow + 1);
         bool isEnableUpgrade = upgradeConsume > 0 && (GameManager.M_DataRt.UpgradeMoneyAmount >= upgradeConsume);
-        bool isUpgradeable = upgradeConsume > 0 && (GameManager.M_DataRt.UpgradeMoneyAmount < upgradeConsume);
+        bool isUnableUpgrade = upgradeConsume > 0 && (GameManager.M_DataRt.UpgradeMoneyAmount < upgradeConsume);
         bool maxLv = (lvNow == lvMax);
 
         GetNode("btn_enable").SetActive(isEnableUpgrade);
-        GetNode("btn_unable").SetActive(isUpgradeable);
+        GetNode("btn_unable").SetActive(isUnableUpgrade);
         GetNode("btn_maxLv").SetActive(lvNow == lvMax);
         Sprite sprite = null;
         sprite = GameManager.M_SpriteAtlas.GetSprite("ui",
-            isUpgradeable ? "bg_information_pressed" : "bg_information");
+            isUnableUpgrade ? "bg_information_pressed" : "bg_information");
         GameObject sprGo = GetNode("bg");
         sprGo.SetSprite_Image(sprite);
 
         sprite = GameManager.M_SpriteAtlas.GetSprite("ui",
-            isUpgradeable ? "cook_pressed" : "cook");
+            isUnableUpgrade ? "cook_pressed" : "cook");
         sprGo = GetNode("icon");
         sprGo.SetSprite_Image(sprite);
 
         sprite = GameManager.M_SpriteAtlas.GetSprite("ui",
-            isUpgradeable ? "progress_bg_information_pressed" : "progress_bg_information");
+            isUnableUpgrade ? "progress_bg_information_pressed" : "progress_bg_information");
         sprGo = GetNode("processBar");
         sprGo.SetSprite_Image(sprite);
 
         sprite = GameManager.M_SpriteAtlas.GetSprite("ui",
-            isUpgradeable ? "progress_information_pressed" : "progress_information");
+            isUnableUpgrade ? "progress_information_pressed" : "progress_information");
         sprGo = GetNode("process");
         sprGo.SetSprite_Image(sprite);
 
@@ -180,9 +180,9 @@ public class UpgradePanel : Node
             sprGo.SetText(string.Format("+{0}%", speedPct));
         }
 
-        foreach (var l in objBtnGroup.transform.GetComponentsInChildren<Text>())
+        foreach (var priceText in objBtnGroup.transform.GetComponentsInChildren<Text>())
         {
-            l.text = upgradeConsume.ToLargeNum();
+            priceText.text = upgradeConsume.ToLargeNum();
         }
 
         GetNode("redPoint").SetActive(isEnableUpgrade);
@@ -204,29 +204,29 @@ public class UpgradePanel : Node
         int customerAddedPctNext = barRt.ProtoData.CustomerProSpeedIncreasePct(lvNow + 1);
         int customerAddedPctMax = barRt.ProtoData.CustomerProSpeedIncreasePct(lvMax);
         bool isEnableUpgrade = upgradeConsume > 0 && (GameManager.M_DataRt.UpgradeMoneyAmount >= upgradeConsume);
-        bool isUpgradeable = upgradeConsume > 0 && (GameManager.M_DataRt.UpgradeMoneyAmount < upgradeConsume);
+        bool isUnableUpgrade = upgradeConsume > 0 && (GameManager.M_DataRt.UpgradeMoneyAmount < upgradeConsume);
         bool maxLv = (lvNow == lvMax);
         GetNode("btn_enable").SetActive(isEnableUpgrade);
-        GetNode("btn_unable").SetActive(isUpgradeable);
+        GetNode("btn_unable").SetActive(isUnableUpgrade);
         GetNode("btn_maxLv").SetActive(lvNow == lvMax);
         Sprite sprite = null;
         sprite = GameManager.M_SpriteAtlas.GetSprite("ui",
-            isUpgradeable ? "bg_information_pressed" : "bg_information");
+            isUnableUpgrade ? "bg_information_pressed" : "bg_information");
         GameObject sprGo = GetNode("bg");
         sprGo.SetSprite_Image(sprite);
 
         sprite = GameManager.M_SpriteAtlas.GetSprite("ui",
-            isUpgradeable ? "customer_pressed" : "customer");
+            isUnableUpgrade ? "customer_pressed" : "customer");
         sprGo = GetNode("icon");
         sprGo.SetSprite_Image(sprite);
 
         sprite = GameManager.M_SpriteAtlas.GetSprite("ui",
-            isUpgradeable ? "progress_bg_information_pressed" : "progress_bg_information");
+            isUnableUpgrade ? "progress_bg_information_pressed" : "progress_bg_information");
         sprGo = GetNode("processBar");
         sprGo.SetSprite_Image(sprite);
 
         sprite = GameManager.M_SpriteAtlas.GetSprite("ui",
-            isUpgradeable ? "progress_information_pressed" : "progress_information");
+            isUnableUpgrade ? "progress_information_pressed" : "progress_information");
         sprGo = GetNode("process");
         sprGo.SetSprite_Image(sprite);
 
@@ -240,9 +240,9 @@ public class UpgradePanel : Node
 
         GetNode("processBar").SetActive(lvNow != lvMax);
 
-        foreach (var l in objBtnGroup.transform.GetComponentsInChildren<Text>())
+        foreach (var priceText in objBtnGroup.transform.GetComponentsInChildren<Text>())
         {
-            l.text = upgradeConsume.ToLargeNum();
+            priceText.text = upgradeConsume.ToLargeNum();
         }
         GetNode("redPoint").SetActive(isEnableUpgrade);
 
