@@ -28,8 +28,7 @@ public class DataRt_FishShadow
 
     public bool IsBoom()
     {
-        int random = Random.Range(0, 100);
-        if (random < this.Proto.BoomPct)
+        if (Random.Range(0, 100) < this.Proto.BoomPct)
             return true;
         else return false;
     }

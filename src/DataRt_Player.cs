@@ -36,8 +36,7 @@ public class DataRt_Player
         }
 
         //食物食材，在mapLevelRT中新进入时创建
-        MapLevelRt mapRt = new MapLevelRt(MapLevelLib.GetProtoIdByUnlockOrder(0));
-        MapLevelLib.AddRt(mapRt);
+        MapLevelLib.AddRt(new MapLevelRt(MapLevelLib.GetProtoIdByUnlockOrder(0)));
     }
 
 
@@ -76,8 +75,8 @@ public class DataRt_Player
 
         //每天重置speedup
         long curStamp = Util_Normal.GetTimeStamp();
-        long delta2Zero = 24 * 60 * 60;
-        if (curStamp-player.lastExitTime >= delta2Zero || curStamp/delta2Zero != player.lastExitTime/delta2Zero)
+        long secondsPerDay = 24 * 60 * 60;
+        if (curStamp-player.lastExitTime >= secondsPerDay || curStamp/secondsPerDay != player.lastExitTime/secondsPerDay)
         {
             ResetPressSpeedUpData();
         }
@@ -306,11 +305,11 @@ public class DataRt_Player
             mapList.Add(newMap);
         }
     }
-    public void DelMap(MapLevelRt newMap)
+    public void DelMap(MapLevelRt map)
     {
-        if (mapList.Contains(newMap))
+        if (mapList.Contains(map))
         {
-            mapList.Remove(newMap);
+            mapList.Remove(map);
         }
     }
 
@@ -318,8 +317,7 @@ public class DataRt_Player
     {
         if (specialtyCounts.ContainsKey(id))
         {
-            var pro = SpeDishesLib.GetProtoById(id);
-            return pro.GetStarLevel(specialtyCounts[id]);
+            return SpeDishesLib.GetProtoById(id).GetStarLevel(specialtyCounts[id]);
         }
         return 0;
     }
@@ -352,31 +350,30 @@ public class DataRt_Player
     public string RandomeGetASpecialty()
     {
         List<string> ret = new List<string>();
-        foreach (var kv in SpeDishesLib.ProtoDishes)
+        foreach (var group in SpeDishesLib.ProtoDishes)
         {
-            foreach (var kv2 in kv.Value)
+            foreach (var dish in group.Value)
             {
-                if (!specialtyCounts.ContainsKey(kv2.Key) || specialtyCounts[kv2.Key] < kv2.Value.FullNumber())
+                if (!specialtyCounts.ContainsKey(dish.Key) || specialtyCounts[dish.Key] < dish.Value.FullNumber())
                 {
-                    ret.Add(kv2.Key);
+                    ret.Add(dish.Key);
                 }
             }
         }
         if (ret.Count > 0)
         {
-            int rnd = UnityEngine.Random.Range(0, ret.Count);
-            return ret[rnd];
+            return ret[UnityEngine.Random.Range(0, ret.Count)];
         }
         return string.Empty;
     }
 
     public bool SpecialtyFull()
     {
-        foreach (var kv in SpeDishesLib.ProtoDishes)
+        foreach (var group in SpeDishesLib.ProtoDishes)
         {
-            foreach (var kv2 in kv.Value)
+            foreach (var dish in group.Value)
             {
-                if (!specialtyCounts.ContainsKey(kv2.Key) || specialtyCounts[kv2.Key] < kv2.Value.FullNumber())
+                if (!specialtyCounts.ContainsKey(dish.Key) || specialtyCounts[dish.Key] < dish.Value.FullNumber())
                 {
                     return false;
                 }

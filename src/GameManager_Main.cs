@@ -61,14 +61,12 @@ public class GameManager_Main :MonoBehaviour
         _generalContral = generalObj.AddComponent<Contral_General>();
         _generalContral.Init();
         
-        MapLevelRt mapRt;
         foreach (KeyValuePair<long,MapLevelRt> item  in  MapLevelLib.MapRts)
         {
             BuildContralForMapRt(item.Value, true);
         }
 
-        mapRt = MapLevelLib.GetNewestMapRt();
-        SetCameraToBarImmediately(mapRt.ID);
+        SetCameraToBarImmediately(MapLevelLib.GetNewestMapRt().ID);
         GameManager.M_UI.PushPanel(UIPanelType.main, curObservingBar);
         if (!GameManager.M_DataRt.PlayerData.GuidePlayed)
         {
@@ -77,8 +75,7 @@ public class GameManager_Main :MonoBehaviour
     }
     public void BuildContralForMapRt(MapLevelRt mapRt,bool initCustomer = false)
     {
-        string objName = "bar_" + mapRt.protoId;
-        GameObject dayObj = new GameObject(objName);
+        GameObject dayObj = new GameObject("bar_" + mapRt.protoId);
         dayObj.transform.parent = barsTrans;
         dayObj.transform.position = Vector3.zero;
         Contral_SnackBar dayCtrl = dayObj.AddComponent<Contral_SnackBar>();
@@ -155,12 +152,10 @@ public class GameManager_Main :MonoBehaviour
 
         else if(Input.touches[0].phase == TouchPhase.Ended)
         {
-            float offSet = Mathf.Abs(pressPos.y - Input.touches[0].position.y);
-            if (offSet != 0)
+            if (Mathf.Abs(pressPos.y - Input.touches[0].position.y) != 0)
             {
                 // 相机滑动过
-                long newObservBarRtId = GetTheBarCameraIn();
-                RollCameraToBar(newObservBarRtId);
+                RollCameraToBar(GetTheBarCameraIn());
             }
         }
     }
@@ -198,8 +193,8 @@ public class GameManager_Main :MonoBehaviour
 
             if (rt != null && rt.Bar != null)
             {
-                float camIn = GameManager.MainCamera.transform.position.y;
-                if (camIn <= rt.Bar.Scene.Top && camIn > rt.Bar.Scene.Bottom)
+                float cameraY = GameManager.MainCamera.transform.position.y;
+                if (cameraY <= rt.Bar.Scene.Top && cameraY > rt.Bar.Scene.Bottom)
                 {
                     return rt.ID;
                 }

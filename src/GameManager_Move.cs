@@ -42,9 +42,8 @@ public class GameManager_Move : MonoBehaviour
         }
         foreach (WayFinding item in reachList)
         {
-            WayFinding wwf = item;
             wayFindingList.Remove(item);
-            wwf.CallBackAfter();
+            item.CallBackAfter();
             
         }
     }

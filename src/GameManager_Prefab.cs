@@ -292,8 +292,7 @@ public class GameManager_Prefab : MonoBehaviour
     {
         if (prefab_panels.ContainsKey(uiType))
         {
-            var panel= Instantiate(prefab_panels[uiType], parent);
-            return panel;
+            return Instantiate(prefab_panels[uiType], parent);
         }
         return null;
     }
