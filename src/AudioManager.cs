@@ -62,8 +62,7 @@ public class AudioManager : MonoBehaviour
     }
     public void ChangeBGM(string bgmName)
     {
-        AudioClip audio = Resources.Load<AudioClip>(bgmName);
-        BGMPlayer.clip = audio;
+        BGMPlayer.clip = Resources.Load<AudioClip>(bgmName);
         if(BGMOn)
             BGMPlayer.Play();
     }
@@ -86,8 +85,7 @@ public class AudioManager : MonoBehaviour
         {
             if (AssistantBGMPlayer != null)
             {
-                AudioClip audio = Resources.Load<AudioClip>(bgmName);
-                AssistantBGMPlayer.clip = audio;
+                AssistantBGMPlayer.clip = Resources.Load<AudioClip>(bgmName);
                 AssistantBGMPlayer.Play();
             }
         }

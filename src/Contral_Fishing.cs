@@ -12,7 +12,7 @@ public class Contral_Fishing : MonoBehaviour
 {
     private FishState fishState;
 
-    private float timeInState;
+    private float stateStartTime;
 
     private Probe_Helper_SceneFish _scene;
     private Probe_Helper_Role fishingCat;
@@ -42,7 +42,7 @@ public class Contral_Fishing : MonoBehaviour
 
     private Sequence sequence;
 
-    private int reviveTime;
+    private int reviveCount;
 
     public Probe_Helper_SceneFish Scene {
         get { return _scene; }
@@ -56,15 +56,15 @@ public class Contral_Fishing : MonoBehaviour
         get { return boomRate; }
     }
 
-    public int ReviveTime {
-        get { return reviveTime; }
+    public int ReviveCount {
+        get { return reviveCount; }
     }
 
     public FishState State {
         get { return fishState; }
         set {
             fishState = value;
-            timeInState = Time.time;
+            stateStartTime = Time.time;
         }
     }
     
@@ -79,7 +79,7 @@ public class Contral_Fishing : MonoBehaviour
 
         aimFishShadowId = -1;
 
-        reviveTime = 0;
+        reviveCount = 0;
 
         //第一步初始化场景
         if (_scene == null)  {
@@ -195,8 +195,6 @@ public class Contral_Fishing : MonoBehaviour
 
             GameObject realFish = fishHelper.gameObject;
 
-            Vector3 floatPos = fishingFloat.transform.position;
-
             Vector3 catPos = fishingCat.gameObject.transform.position;
             catPos.y += 5.3f;
 
@@ -204,8 +202,6 @@ public class Contral_Fishing : MonoBehaviour
             float phase2 = 0.5f;
 
             float futherX = catPos.x;
-            float destX = catPos.x;
-            float futherY = catPos.y;
             float destY = catPos.y;
 
             sequence = DOTween.Sequence();
@@ -244,21 +240,21 @@ public class Contral_Fishing : MonoBehaviour
         switch (State) {
             
             case FishState.fishSwollow: {
-                if (Time.time - timeInState > 1.6f) {
+                if (Time.time - stateStartTime > 1.6f) {
                     FishUp();
                 }
                 break;
             }
             case FishState.showing: {
                 if (fishBoom) {
-                    if (Time.time - timeInState > 2) {
+                    if (Time.time - stateStartTime > 2) {
                         ShowRevive();
                     }
                 }
 
                 //如果稳定出现，展示1秒给奖励
                 else {
-                    if (Time.time - timeInState > 1f) {
+                    if (Time.time - stateStartTime > 1f) {
                         ShowAward();
                         PrepareNext();
                     }
@@ -282,8 +278,7 @@ public class Contral_Fishing : MonoBehaviour
         aimFishShadowId = -1;
 
 
-        string protoId = RandomFishShadowProtoId();
-        MakeFish(protoId);
+        MakeFish(RandomFishShadowProtoId());
 
 
 
@@ -319,12 +314,11 @@ public class Contral_Fishing : MonoBehaviour
     {
         DataRt_FishShadow fishShadow = GameManager.M_Database.Lib_Fish.GetFishShadow(aimFishShadowId);
         if (fishShadow != null) {
-            RepeatedField<AwardProto> awardList = fishShadow.Proto.AwardList;
-            AwardProto odds = AwardLib.RandomAwardProto(awardList);
-            if (odds == null)
+            AwardProto awardProto = AwardLib.RandomAwardProto(fishShadow.Proto.AwardList);
+            if (awardProto == null)
                 return null;
             else
-                return odds.MakeAward();
+                return awardProto.MakeAward();
         }
         return null;
     }
@@ -353,8 +347,7 @@ public class Contral_Fishing : MonoBehaviour
 
         fishShadow.Helper.transform.parent = _scene.BackTrans;
 
-        Vector3 localPos = RandomFishShadowLocalPos();
-        fishShadow.Helper.transform.localPosition = localPos;
+        fishShadow.Helper.transform.localPosition = RandomFishShadowLocalPos();
 
         Vector2Int dir = UnityEngine.Random.Range(0, 2) == 0 ? Vector2Int.left : Vector2Int.right;
         fishShadow.Helper.Turn(dir);
@@ -399,19 +392,19 @@ public class Contral_Fishing : MonoBehaviour
 
             //需要根据概率
             fishBoom = fishShadow.IsBoom();
-            string fishProto = fishShadow.Proto.GetFishSprite();
+            string fishPrefabName = fishShadow.Proto.GetFishSprite();
 
             boomRate += fishShadow.Proto.BoomRateIncrement;
 
             if (boomRate >= 100) {
                 fishBoom = true;
-                fishProto = "Prefab_Puffer";
+                fishPrefabName = "Prefab_Puffer";
             }else if (fishBoom) {
-                fishProto = "Prefab_Puffer";
+                fishPrefabName = "Prefab_Puffer";
             }
 
 
-            fishHelper = GameManager.M_Database.Productor_Fish.CreateFishHelper(fishProto);
+            fishHelper = GameManager.M_Database.Productor_Fish.CreateFishHelper(fishPrefabName);
 
             GameObject fishClone = fishHelper.gameObject;
 
@@ -510,7 +503,7 @@ public class Contral_Fishing : MonoBehaviour
     //复活
     public void Revive()
     {
-        reviveTime++;
+        reviveCount++;
         
         //到此，释放完毕，下一步就可以继续钓鱼了
         //注意状态

@@ -37,7 +37,7 @@ public class DataRt_Waiter
     public WaiterState State { get; set; }
     /// <summary> 当前处理的订单 </summary>
     public DataRt_SnackOrder Order { get; set; }
-    public int SortingOrder { get { return role.GetSortingLayer(); } }
+    public int SortingOrder { get { return role.GetSortingOrder(); } }
     #endregion
 
     public DataRt_Waiter(string protoId, Probe_Helper_Role role)

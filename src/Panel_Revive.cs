@@ -93,13 +93,13 @@ public class Panel_Revive : BasePanel
             GetNode("specialtyCard").GetComponent<RewardCard>().Set(new Award(AwardType.specialty, "", specCount));
         }
 
-        GetNode("revive_tip").SetActive(GameManager.M_Main.FishingContral.ReviveTime == 0);
+        GetNode("revive_tip").SetActive(GameManager.M_Main.FishingContral.ReviveCount == 0);
     }
 
 
     void OnReviveClick()
     {
-        if (GameManager.M_Main.FishingContral.ReviveTime == 0)
+        if (GameManager.M_Main.FishingContral.ReviveCount == 0)
         {
             GameManager.M_Main.FishingContral.Revive();
 

@@ -39,7 +39,7 @@ public class Probe_Helper_Radio : MonoBehaviour
     }
 
     public void Stop() {
-        var tr=skeAnim.AnimationState.SetAnimation(0, "idle1", true);
+        skeAnim.AnimationState.SetAnimation(0, "idle1", true);
         effect.SetActive(false);
     }
 

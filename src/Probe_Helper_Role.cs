@@ -99,7 +99,7 @@ public class Probe_Helper_Role : MonoBehaviour
                 var effectName = TypeConversion.EFacialExpressionToEffectName(theFacialEnum);
                 if (string.IsNullOrEmpty(effectName))
                     continue;
-                var effectPath = "Visible/Effect/" + effectName;
+                var effectPath = NODE_EFFECT + "/" + effectName;
                 
                 var effectTrans = this.transform.Find(effectPath);
                 if (effectTrans != null)
@@ -244,7 +244,7 @@ public class Probe_Helper_Role : MonoBehaviour
         SkeAnimation.AnimationState.SetAnimation(0, "sit", true);
     }
 
-    public int GetSortingLayer()
+    public int GetSortingOrder()
     {
         if (SkeAnimation.GetComponent<MeshRenderer>() != null)
             return SkeAnimation.GetComponent<MeshRenderer>().sortingOrder;
@@ -377,14 +377,14 @@ public class Probe_Helper_Role : MonoBehaviour
     public void EndCook()
     {
         SkeAnimation.AnimationState.ClearListenerNotifications(); 
-        Spine.TrackEntry tr= SkeAnimation.AnimationState.SetAnimation(0, "idle", true);
+        SkeAnimation.AnimationState.SetAnimation(0, "idle", true);
         cutEffect.Stop();
     }
 
     public void StartCook()
     {
         SkeAnimation.AnimationState.ClearListenerNotifications();
-        Spine.TrackEntry tr = SkeAnimation.AnimationState.SetAnimation(0, "work", true);
+        SkeAnimation.AnimationState.SetAnimation(0, "work", true);
         cutEffect.Play();
         AudioManager.Am.PlaySound("Sound/chaocai");
     }

@@ -54,11 +54,11 @@ public class Probe_Helper_Scene : MonoBehaviour
     }
     public float Top
     {
-        get { return this.transform.position.y + 10; }
+        get { return this.transform.position.y + ConstAmounts.SceneSizeTopToCenter; }
     }
     public float Bottom
     {
-         get { return this.transform.position.y - 6.5f; }
+         get { return this.transform.position.y - ConstAmounts.SceneSizeBottomToCenter; }
     }
     void Awake()
     {
@@ -131,13 +131,13 @@ public class Probe_Helper_Scene : MonoBehaviour
         int seatNum = 0;
         foreach(Probe_Helper_Table table in _tables)
         {
-            int temp = seatNum + table.Seats.Count;
-            if(index_seat < temp)
+            int seatNumAfterTable = seatNum + table.Seats.Count;
+            if(index_seat < seatNumAfterTable)
             {
                 index_seatInTable = index_seat - seatNum;
                 break;
             }
-            seatNum = temp;
+            seatNum = seatNumAfterTable;
             index_table++;
         }
     }
@@ -364,13 +364,13 @@ public class Probe_Helper_Scene : MonoBehaviour
         int seatNum = 0;
         foreach (Probe_Helper_Table table in _tables)
         {
-            int temp = seatNum + table.Seats.Count;
-            if (index_seat < temp)
+            int seatNumAfterTable = seatNum + table.Seats.Count;
+            if (index_seat < seatNumAfterTable)
             {
                 index_seatInTable = index_seat - seatNum;
                 return table.GetDishSortingOrderByIndex(index_seatInTable);
             }
-            seatNum = temp;
+            seatNum = seatNumAfterTable;
         }
         return 0;
     }
@@ -600,8 +600,8 @@ public class Probe_Helper_Scene : MonoBehaviour
     {
         Vector3 basePos = _queStartPos.position;
         basePos.x += (index * _queInterval) * (QueDirection == Vector2Int.left ? -1 : 1);
-        float num = UnityEngine.Random.Range(-_queWidth / 2, _queWidth / 2);
-        basePos.y += num;
+        float offsetY = UnityEngine.Random.Range(-_queWidth / 2, _queWidth / 2);
+        basePos.y += offsetY;
         return basePos;
     }
 
@@ -609,8 +609,8 @@ public class Probe_Helper_Scene : MonoBehaviour
     {
         Vector3 basePos = _waiterQueStartPos.position;
         basePos.x += (index * _queInterval);
-        float num = UnityEngine.Random.Range(-_queWidth / 4, _queWidth / 4);
-        basePos.y += num;
+        float offsetY = UnityEngine.Random.Range(-_queWidth / 4, _queWidth / 4);
+        basePos.y += offsetY;
         return basePos;
     }
 

@@ -27,8 +27,7 @@ public class Probe_Helper_SceneFish : MonoBehaviour
             float x_max = back.offset.x + back.size.x / 2;
             float y_min = back.offset.y - back.size.y / 2;
             float y_max = back.offset.y + back.size.y / 2;
-            Rect backRect = Rect.MinMaxRect(x_min,y_min,x_max, y_max);
-            return backRect;
+            return Rect.MinMaxRect(x_min,y_min,x_max, y_max);
         }
 
         }

@@ -57,9 +57,9 @@ public class Probe_Helper_Table : MonoBehaviour
         {
             if (processCanvas == null)
             {
-                GameObject obj = GameManager.M_Prefab.NewProcessCanvas(transform);
-                obj.transform.position = (_processPos != null ? _processPos : transform).position;
-                processCanvas = obj.GetComponent<WorldUI_Canvas_Process>();
+                GameObject canvasObj = GameManager.M_Prefab.NewProcessCanvas(transform);
+                canvasObj.transform.position = (_processPos != null ? _processPos : transform).position;
+                processCanvas = canvasObj.GetComponent<WorldUI_Canvas_Process>();
             }
             return processCanvas;
         }
@@ -70,9 +70,9 @@ public class Probe_Helper_Table : MonoBehaviour
         {
             if (numTipCanvas == null)
             {
-                GameObject obj = GameManager.M_Prefab.NewNumTipCanvas(transform);
-                obj.transform.position = (_numTipPos != null ? _numTipPos : transform).position;
-                numTipCanvas = obj.GetComponent<WorldUI_Canvas_NumTip>();
+                GameObject canvasObj = GameManager.M_Prefab.NewNumTipCanvas(transform);
+                canvasObj.transform.position = (_numTipPos != null ? _numTipPos : transform).position;
+                numTipCanvas = canvasObj.GetComponent<WorldUI_Canvas_NumTip>();
             }
             return numTipCanvas;
         }

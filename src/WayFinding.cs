@@ -108,20 +108,20 @@ public class WayFinding : MonoBehaviour
     /// </summary>
     private void Turn()
     {
-        var addBarItem = GetComponent<Probe_Helper_Role>();
-        if ((UnityEngine.Object)addBarItem != (UnityEngine.Object)null)
+        var role = GetComponent<Probe_Helper_Role>();
+        if (role != null)
             if (curPointIndex < _path.Count - 1)
             {
                 Vector2 curPos = new Vector2(this.gameObject.transform.position.x, this.gameObject.transform.position.y);
                 Vector2 aimPoint = _path[curPointIndex + 1];
                 if (curPos.x > aimPoint.x)
-                    addBarItem.Turn(Vector2.left);
+                    role.Turn(Vector2.left);
                 else if (curPos.x < aimPoint.x)
-                    addBarItem.Turn(Vector2.right);
+                    role.Turn(Vector2.right);
             }
 
-        var addBarItem1 = GetComponent<Probe_Helper_WaiterGroup>();
-        if ((UnityEngine.Object)addBarItem1 != (UnityEngine.Object)null)
+        var waiterGroup = GetComponent<Probe_Helper_WaiterGroup>();
+        if (waiterGroup != null)
         {
             if (curPointIndex < _path.Count - 1)
             {
@@ -129,14 +129,14 @@ public class WayFinding : MonoBehaviour
                 Vector2 aimPoint = _path[curPointIndex + 1];
 
                 if (curPos.x > aimPoint.x)
-                    addBarItem1.Turn(Vector2.left);
+                    waiterGroup.Turn(Vector2.left);
                 else if (curPos.x < aimPoint.x)
-                    addBarItem1.Turn(Vector2.right);
+                    waiterGroup.Turn(Vector2.right);
             }
         }
 
-        var waterFish = GetComponent<Probe_Helper_FishShadow>();
-        if ((UnityEngine.Object)waterFish != (UnityEngine.Object)null)
+        var fishShadow = GetComponent<Probe_Helper_FishShadow>();
+        if (fishShadow != null)
         {
             if (curPointIndex < _path.Count - 1)
             {
@@ -144,9 +144,9 @@ public class WayFinding : MonoBehaviour
                 Vector2 aimPoint = _path[curPointIndex + 1];
 
                 if (curPos.x > aimPoint.x)
-                    waterFish.Turn(Vector2.left);
+                    fishShadow.Turn(Vector2.left);
                 else if (curPos.x < aimPoint.x)
-                    waterFish.Turn(Vector2.right);
+                    fishShadow.Turn(Vector2.right);
             }
         }
     }

@@ -13,8 +13,7 @@ public class WorldUI_Canvas_OrderTip : MonoBehaviour
 
     public void SetOrderIcon(DataRt_SnackOrder theOrder)
     {
-        Sprite sprite = GameManager.M_SpriteAtlas.GetSprite("food", theOrder.GetShowSprite());
-        image.sprite = sprite;
+        image.sprite = GameManager.M_SpriteAtlas.GetSprite("food", theOrder.GetShowSprite());
     }
     public void SetButtonClick(UnityAction callback)
     {

@@ -5,9 +5,9 @@ public class WorldUI_Canvas_Process : MonoBehaviour
 {
     [SerializeField] private Slider slider;
 
-    public void SetSlider(float slider)
+    public void SetSlider(float value)
     {
-        this.slider.value = slider;
+        slider.value = value;
     }
 
 }

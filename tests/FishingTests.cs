@@ -121,7 +121,7 @@ public class FishingTests
         Assert.True(Panel(UIPanelType.revive).GetNode("revive_tip").activeSelf);
 
         Click(UIPanelType.revive, "btn_revive");
-        Assert.Equal(1, Fishing.ReviveTime);
+        Assert.Equal(1, Fishing.ReviveCount);
         Assert.Equal(0, Fishing.BoomRate);
         Assert.Equal(FishState.prepare, Fishing.State);
         Assert.Null(Panel(UIPanelType.revive));
@@ -132,9 +132,9 @@ public class FishingTests
         Assert.True(PlayUntilState(FishState.revive, 10));
         Assert.False(Panel(UIPanelType.revive).GetNode("revive_tip").activeSelf);
         Click(UIPanelType.revive, "btn_revive");
-        Assert.Equal(1, Fishing.ReviveTime); // the ad plays first
+        Assert.Equal(1, Fishing.ReviveCount); // the ad plays first
         TestWorld.Play(0.2f);
-        Assert.Equal(2, Fishing.ReviveTime);
+        Assert.Equal(2, Fishing.ReviveCount);
         Assert.Null(Panel(UIPanelType.revive));
         Assert.Equal(FishState.prepare, Fishing.State);
         Assert.Equal(0, Debug.ExceptionCount);
