@@ -178,7 +178,7 @@ public class NetConn
 	/// <returns></returns>
 	public bool CheckState_LinkingBad()
 	{
-		bool state = (State == NetSocketState.link_fail_timeout ||
+		bool t_state_link_fail = (State == NetSocketState.link_fail_timeout ||
 			State == NetSocketState.link_fail_common ||
 			State == NetSocketState.link_fail_localerror ||
 			State == NetSocketState.link_fail_serverError ||
@@ -188,7 +188,7 @@ public class NetConn
 
 
 		bool t_state_closed = (State == NetSocketState.closed && mCloseReason == NetSocketCloseReason.linkfail) ? true : false;
-		return (state || t_state_closed);
+		return (t_state_link_fail || t_state_closed);
 	}
 
 	/// <summary>
@@ -197,14 +197,14 @@ public class NetConn
 	/// <returns></returns>
 	public bool CheckState_ConnectBad()
 	{
-		bool t_state_1 = (State == NetSocketState.connect_error_common ||
+		bool t_state_connect_error = (State == NetSocketState.connect_error_common ||
 			State == NetSocketState.connect_error_netMiss ||
 			State == NetSocketState.connect_error_serverClosed ||
 			State == NetSocketState.connect_error_timeout);
 
-		bool t_state_2 = (State == NetSocketState.closed && mCloseReason == NetSocketCloseReason.connectfail) ? true : false;
+		bool t_state_closed = (State == NetSocketState.closed && mCloseReason == NetSocketCloseReason.connectfail) ? true : false;
 
-		return (t_state_1 || t_state_2);
+		return (t_state_connect_error || t_state_closed);
 	}
 
 	/// <summary>
@@ -264,7 +264,6 @@ public class NetConn
 	[MethodImpl(MethodImplOptions.Synchronized)]
 	public void Update()
 	{
-		bool LogFlag = true;
 
 
 		/* 1.Socket异步通信_计时 */
@@ -286,8 +285,6 @@ public class NetConn
 
 
 		/* 检测网络是否与服务器断开 */
-		bool t_has_log = true;
-		bool t_is_recordLogonType = true;
 		if (State == NetSocketState.connect_success)
 		{
 			if (mSocket != null && !mSocket.Connected)
@@ -301,26 +298,24 @@ public class NetConn
 
 
 		/* 持续25S没有收到服务器消息认为服务器游戏服务器断开 */
-		bool t_has_log_1 = true;
 		if (State == NetSocketState.connect_success)
 		{
-			NetTotalInfo.mFlag_mReceiveMsg_WaitingTime += Time.deltaTime;
-			bool t_show_test_time = true;
+			NetTotalInfo.mReceiveMsg_WaitingTime += Time.deltaTime;
 			//正常Test_Time为25秒没有收到服务器消息 自动重新连接服务器
 			float test_time  = C_SOCKET_CONNECT_TIMEOUT;
 			
-			if (NetTotalInfo.mFlag_mReceiveMsg_WaitingTime > test_time)
+			if (NetTotalInfo.mReceiveMsg_WaitingTime > test_time)
 			{
-				Debug.Log("检测网络是否有效性[mInfo.mReceive_WaitTime]=" + NetTotalInfo.mFlag_mReceiveMsg_WaitingTime + "  test_time=" + test_time);
+				Debug.Log("检测网络是否有效性[mInfo.mReceive_WaitTime]=" + NetTotalInfo.mReceiveMsg_WaitingTime + "  test_time=" + test_time);
 
-				NetTotalInfo.mFlag_mReceiveMsg_WaitingTime = 0;//主动测试网络完成后归零
+				NetTotalInfo.mReceiveMsg_WaitingTime = 0;//主动测试网络完成后归零
                 OnSocket_ConnectError(NetSocketState.connect_error_timeout, "TimeOut");
 				mFlag_SocketMissServer_ReConnect = true;
 			}
 		}
 		else
 		{
-			NetTotalInfo.mFlag_mReceiveMsg_WaitingTime = 0;
+			NetTotalInfo.mReceiveMsg_WaitingTime = 0;
 		}
 
 
@@ -366,17 +361,16 @@ public class NetConn
                 
 				Debug.Log("Connect() mIP_Address=" + mIP_Address + " ; mIP_Port=" + mIP_Port);
 
-				bool t_is_ip = true;
-				IPAddress[] mIPs = Dns.GetHostAddresses(mIP_Address);
-				if (mIPs != null && mIPs.Length > 0)
+				IPAddress[] t_ips = Dns.GetHostAddresses(mIP_Address);
+				if (t_ips != null && t_ips.Length > 0)
 				{
 
-					for (int i = 0; i < mIPs.Length; i++)
+					for (int i = 0; i < t_ips.Length; i++)
 					{
 
-						Debug.Log("IPAddress[" + (i + 1) + "/" + mIPs.Length + "] : " + mIPs[i]);
+						Debug.Log("IPAddress[" + (i + 1) + "/" + t_ips.Length + "] : " + t_ips[i]);
 					}
-					IPAddress ip = mIPs[0];
+					IPAddress ip = t_ips[0];
 					Debug.Log("Establishing Connection to " + ip);
 					mSocket.BeginConnect(ip, mIP_Port, CallBack_Connect, mSocket);
 				}
@@ -469,8 +463,8 @@ public class NetConn
 	{
 		if (mSocket != null && mSocket.Connected)
 		{
-			NetworkStream mStream = mSocket.GetStream();
-			mStream.BeginRead(readBuffer.rawBuffer, 0, readBuffer.rawBuffer.Length, receiveCallBack, mSocket);
+			NetworkStream t_stream = mSocket.GetStream();
+			t_stream.BeginRead(readBuffer.rawBuffer, 0, readBuffer.rawBuffer.Length, receiveCallBack, mSocket);
 		}
 	}
 
@@ -482,8 +476,8 @@ public class NetConn
 		{
 			if (mSocket != null && mSocket.Connected && result.AsyncState == mSocket)
 			{
-				NetworkStream mStream = mSocket.GetStream();
-				int data_num = mStream.EndRead(result);
+				NetworkStream t_stream = mSocket.GetStream();
+				int data_num = t_stream.EndRead(result);
 
 				if (data_num == 0)
 				{
@@ -494,10 +488,10 @@ public class NetConn
 				else if (data_num > 0)
 				{
 					readBuffer.copyToBuffer(data_num);
-					int num = readBuffer.readNetPkg();
+					int t_pkg_num = readBuffer.readNetPkg();
 					mInfo.mReceiveByteSize += data_num;
-					mInfo.mReceivePackageNum += num;
-					NetTotalInfo.mFlag_mReceiveMsg_WaitingTime = 0;
+					mInfo.mReceivePackageNum += t_pkg_num;
+					NetTotalInfo.mReceiveMsg_WaitingTime = 0;
 
 					ReceiveSyn();
 				}
@@ -539,9 +533,9 @@ public class NetConn
 				{
 					NetPkg pkg = send_pkgs.Dequeue();
 					int length = pkg.GetData().Length;
-					NetworkStream mStream = mSocket.GetStream();
-					mStream.Write(pkg.GetData(), 0, length);
-					mStream.Flush();
+					NetworkStream t_stream = mSocket.GetStream();
+					t_stream.Write(pkg.GetData(), 0, length);
+					t_stream.Flush();
 					mInfo.mSendByteSize += length;
 					mInfo.mSendPackageNum += 1;
 				}
@@ -579,36 +573,28 @@ public class NetConn
     {
         Debug.Log("[SOCKET][Trigger]Link [" + mIP_Address + ":" + mIP_Port + "]");
         State = NetSocketState.link_test;
-		bool t_is_event = true;
-        NetPkg t_tip_pkg = NetPkg.CreateInner(State);
-        Pool.AddToInner(t_tip_pkg);
+        Pool.AddToInner(NetPkg.CreateInner(State));
     }
 
 	private void OnSocket_LinkAgain()
 	{
 		Debug.Log("[SOCKET][Trigger]Link Again");
 		State = NetSocketState.link_again;
-		bool t_is_event = true;
-		NetPkg t_tip_pkg = NetPkg.CreateInner(State);
-		GetPool().AddToInner(t_tip_pkg);
+		GetPool().AddToInner(NetPkg.CreateInner(State));
 	}
 
 	private void OnSocket_LinkSuccess()
 	{
 		Debug.Log("[SOCKET][Trigger]Link Success");
 		State = NetSocketState.connect_success;
-		bool t_is_event = true;
-		NetPkg t_tip_pkg = NetPkg.CreateInner(State);
-        Pool.AddToInner(t_tip_pkg);
+		Pool.AddToInner(NetPkg.CreateInner(State));
     }
 
 	private void OnSocket_LinkError(NetSocketState t_state, string t_info)
     {
         Debug.Log("[SOCKET][Trigger]Link Exception :"+ t_info +"  t_state="+ t_state);
 		State = t_state;
-        bool t_is_event = true;
-        NetPkg t_tip_pkg = NetPkg.CreateInner(State);
-        Pool.AddToInner(t_tip_pkg);
+        Pool.AddToInner(NetPkg.CreateInner(State));
 
 		bool t_is_close_socket = true;
 		if (t_is_close_socket)
@@ -624,9 +610,7 @@ public class NetConn
     {
         Debug.Log("[SOCKET][Trigger]Connect Exception :" + t_info);
 		State = t_state;
-        bool t_is_event = true;
-        NetPkg t_tip_pkg = NetPkg.CreateInner(State);
-        Pool.AddToInner(t_tip_pkg);
+        Pool.AddToInner(NetPkg.CreateInner(State));
 
         bool t_is_close_socket = true;
         if (t_is_close_socket)

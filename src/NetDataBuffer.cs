@@ -25,8 +25,7 @@ public class NetDataBuffer
             if (buffer.Count < PkgTotalLen) break;
             var data = buffer.GetRange(NetPkg.HEAD_DATA_LEN, PkgDataLen).ToArray();
             // 解压包数据
-            var pkg = NetPkg.CreateReceive(data);
-            NetHelper.Conn.GetPool().AddToReceive(pkg);
+            NetHelper.Conn.GetPool().AddToReceive(NetPkg.CreateReceive(data));
             buffer.RemoveRange(0, PkgTotalLen);
             count++;
         }

@@ -14,14 +14,13 @@ public class NetHelper
 
     public static void Send(IMessage msg)
     {
-        var msgType = (protobuf.NetMsg)msg;
-        if (msgType.DataCase != protobuf.NetMsg.DataOneofCase.CPing)
+        var netMsg = (protobuf.NetMsg)msg;
+        if (netMsg.DataCase != protobuf.NetMsg.DataOneofCase.CPing)
         {
             Debug.Log("【发送消息】" + msg);
         }
 
-        var pkg = NetPkg.CreateSend(msg);
-        Conn.Pool.AddToSend(pkg);
+        Conn.Pool.AddToSend(NetPkg.CreateSend(msg));
         Conn.ActionSend();
     }
 
@@ -83,37 +82,37 @@ public class NetHelper
     {
         if (iMessage == null) return;
 
-        var msgType = (protobuf.NetMsg)iMessage;
-        if (msgType.DataCase != protobuf.NetMsg.DataOneofCase.SPing)
+        var netMsg = (protobuf.NetMsg)iMessage;
+        if (netMsg.DataCase != protobuf.NetMsg.DataOneofCase.SPing)
         {
 #if !SWITCH_CLOSE_LOG_NET
-            Debug.Log("【接收消息】" + msgType);
+            Debug.Log("【接收消息】" + netMsg);
 #endif
         }
 
-        if (msgType.DataCase == protobuf.NetMsg.DataOneofCase.SPing)
-            NetSendPing.Receive_ClientPing(msgType.SPing.ClientFlag);
+        if (netMsg.DataCase == protobuf.NetMsg.DataOneofCase.SPing)
+            NetSendPing.Receive_ClientPing(netMsg.SPing.ClientFlag);
 
-        switch (msgType.DataCase)
+        switch (netMsg.DataCase)
         {
             case protobuf.NetMsg.DataOneofCase.None:
                 break;
             // Server Msg
             case protobuf.NetMsg.DataOneofCase.SPing:
-                EventHelper.Dispatch(GameEventType.ServerPing, msgType.SPing);
+                EventHelper.Dispatch(GameEventType.ServerPing, netMsg.SPing);
                 break;
             case protobuf.NetMsg.DataOneofCase.SPlayerInit:
-                EventHelper.Dispatch(GameEventType.PlayerInit, msgType.SPlayerInit);
+                EventHelper.Dispatch(GameEventType.PlayerInit, netMsg.SPlayerInit);
                 pause = true;
                 break;
             case protobuf.NetMsg.DataOneofCase.SMailList:
-                EventHelper.Dispatch(GameEventType.SMailList, msgType.SMailList);
+                EventHelper.Dispatch(GameEventType.SMailList, netMsg.SMailList);
                 break;
             case protobuf.NetMsg.DataOneofCase.SMail:
-                EventHelper.Dispatch(GameEventType.SMail, msgType.SMail);
+                EventHelper.Dispatch(GameEventType.SMail, netMsg.SMail);
                 break;
             case protobuf.NetMsg.DataOneofCase.SMailDel:
-                EventHelper.Dispatch(GameEventType.SMailDel, msgType.SMailDel);
+                EventHelper.Dispatch(GameEventType.SMailDel, netMsg.SMailDel);
                 break;
         }
     }

@@ -151,18 +151,17 @@ public class NetPkg
         var tmpData = new byte[data.Length - 1];
         System.Array.Copy(data, 1, tmpData, 0, tmpData.Length);
 
-        var flagResult = data[0];
-        if (flagResult == FLAG_ZIP_NO) return tmpData;
+        if (data[0] == FLAG_ZIP_NO) return tmpData;
 
-        var str = new MemoryStream(tmpData);
-        var inputStream = new GZipInputStream(str);
+        var zipStream = new MemoryStream(tmpData);
+        var inputStream = new GZipInputStream(zipStream);
 
 
-        var str1 = new MemoryStream();
-        var step = 0;
+        var outputStream = new MemoryStream();
+        var readLen = 0;
         var buffer = new byte[1024 * 4];
-        while ((step = inputStream.Read(buffer, 0, buffer.Length)) != 0) str1.Write(buffer, 0, step);
+        while ((readLen = inputStream.Read(buffer, 0, buffer.Length)) != 0) outputStream.Write(buffer, 0, readLen);
 
-        return str1.ToArray();
+        return outputStream.ToArray();
     }
 }

@@ -67,10 +67,10 @@ public class NetReConnect
 
     private static void Send_Msg()
     {
-        var obj = new protobuf.NetMsg();
-        obj.CNetReConnect = new C_NetReConnect();
-        obj.CNetReConnect.PlayerId = 0;
-        NetHelper.Send(obj);
-        Debug.Log("[断网重连] id=" + obj.CNetReConnect.PlayerId);
+        var msg = new protobuf.NetMsg();
+        msg.CNetReConnect = new C_NetReConnect();
+        msg.CNetReConnect.PlayerId = 0;
+        NetHelper.Send(msg);
+        Debug.Log("[断网重连] id=" + msg.CNetReConnect.PlayerId);
     }
 }

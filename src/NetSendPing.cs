@@ -41,12 +41,12 @@ public class NetSendPing
     }
 
     //Receive - 检测接收到的发送时间戳，与本地记录的一致就进行数值处理
-    public static int Receive_ClientPing(long t_last_realtimeSinceStartup)
+    public static int Receive_ClientPing(long t_clientFlag)
     {
-        if (mPing_LastSendTime == t_last_realtimeSinceStartup)
+        if (mPing_LastSendTime == t_clientFlag)
         {
             mPing_Value =
-                (int)(DateTime.Now.Ticks / 10000 - t_last_realtimeSinceStartup);
+                (int)(DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond - t_clientFlag);
 
             //ping记录入栈 ping的数量限制
             if (mPingQueue.Count >= PoolNum)
@@ -68,15 +68,15 @@ public class NetSendPing
     {
         if (NetHelper.Conn.CheckState_Valid())
         {
-            var nt = DateTime.Now.Ticks / 10000;
-            if (nt - mPing_LastSendTime > mPing_SendCdMax)
+            var nowMs = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
+            if (nowMs - mPing_LastSendTime > mPing_SendCdMax)
             {
-                mPing_LastSendTime = nt;
+                mPing_LastSendTime = nowMs;
 
-                var obj = new protobuf.NetMsg();
-                obj.CPing = new protobuf.C_Ping();
-                obj.CPing.ClientFlag = nt;
-                NetHelper.Send(obj);
+                var msg = new protobuf.NetMsg();
+                msg.CPing = new protobuf.C_Ping();
+                msg.CPing.ClientFlag = nowMs;
+                NetHelper.Send(msg);
             }
         }
     }

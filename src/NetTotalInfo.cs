@@ -12,7 +12,7 @@ public class NetTotalInfo
     //发送的总字节数
     public int mSendByteSize = 0;
 
-    public static float mFlag_mReceiveMsg_WaitingTime = 0.0f;
+    public static float mReceiveMsg_WaitingTime = 0.0f;
 
     //最新发送的时间点
     public long mSend_NewTime = 0;

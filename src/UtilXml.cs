@@ -12,27 +12,23 @@ public class UtilXml
 	/// <param name="filename">xml文件名 </param>
 	public static T Load<T>(string filename)
 	{
-		bool Flag_PrintData = true;
-
 		TextAsset xmlText  = Resources.Load<TextAsset>(filename);
 
 		StringReader sr = new StringReader(xmlText.text);
 		System.Xml.XmlTextReader reader = new System.Xml.XmlTextReader(sr);
 		reader.XmlResolver = null;
 		System.Xml.Serialization.XmlSerializer xmls = new System.Xml.Serialization.XmlSerializer(typeof(T), new System.Xml.Serialization.XmlRootAttribute("root"));
-		T cc = (T)xmls.Deserialize(reader);
+		T config = (T)xmls.Deserialize(reader);
 		reader.Dispose();
 		reader.Close();
 
-		return cc;
+		return config;
 	}
 
 	public static T Load<T>(byte[] bytes)
 	{
-		bool Flag_PrintData = true;
-
-		System.IO.MemoryStream reader = new System.IO.MemoryStream(bytes);
-		System.Xml.XmlTextReader xmlreader = new System.Xml.XmlTextReader(reader);
+		System.IO.MemoryStream stream = new System.IO.MemoryStream(bytes);
+		System.Xml.XmlTextReader xmlreader = new System.Xml.XmlTextReader(stream);
 		xmlreader.XmlResolver = null;
 		System.Xml.Serialization.XmlSerializer xmls = new System.Xml.Serialization.XmlSerializer(typeof(T));
 		T config = (T)xmls.Deserialize(xmlreader);
@@ -44,10 +40,8 @@ public class UtilXml
 	}
 	public static T LoadString<T>(string bytes)
     {
-		bool Flag_PrintData = true;
-
-		StringReader str = new StringReader(bytes);
-		System.Xml.XmlTextReader xmlreader = new System.Xml.XmlTextReader(str);
+		StringReader sr = new StringReader(bytes);
+		System.Xml.XmlTextReader xmlreader = new System.Xml.XmlTextReader(sr);
 		xmlreader.XmlResolver = null;
 		System.Xml.Serialization.XmlSerializer xmls = new System.Xml.Serialization.XmlSerializer(typeof(T));
 		T config = (T)xmls.Deserialize(xmlreader);
@@ -74,13 +68,13 @@ public class UtilXml
 	//用类生成xml文件
 	public static void Save<T>(string filename, T target)
 	{
-		FileInfo t = new FileInfo(filename);
+		FileInfo file = new FileInfo(filename);
 
-		if (t.Exists)
+		if (file.Exists)
 		{
-			t.Delete();
+			file.Delete();
 		}
-		StreamWriter stream = t.CreateText();
+		StreamWriter stream = file.CreateText();
 		System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(T));
 		try { serializer.Serialize(stream, target); }
 		finally { stream.Close(); }
@@ -89,13 +83,13 @@ public class UtilXml
 	//用类生成xml文件
 	public static void SaveToXml(string filename, Type type, object target)
 	{
-		FileInfo t = new FileInfo(filename);
+		FileInfo file = new FileInfo(filename);
 
-		if (t.Exists)
+		if (file.Exists)
 		{
-			t.Delete();
+			file.Delete();
 		}
-		StreamWriter stream = t.CreateText();
+		StreamWriter stream = file.CreateText();
 		System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(type);
 		try { serializer.Serialize(stream, target); }
 		finally { stream.Close(); }

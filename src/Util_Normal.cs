@@ -15,7 +15,7 @@ public class Util_Normal : MonoBehaviour
 		else if (ID == long.MaxValue)
 		{
 			ID = 1;
-			return (long)long.MaxValue;
+			return long.MaxValue;
 		}
 		else
 		{
