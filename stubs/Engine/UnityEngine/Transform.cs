@@ -32,14 +32,14 @@ namespace UnityEngine
             return children[index];
         }
 
-        public void SetParent(Transform p)
+        public void SetParent(Transform parent)
         {
-            SetParent(p, true);
+            SetParent(parent, true);
         }
 
-        public void SetParent(Transform p, bool worldPositionStays)
+        public void SetParent(Transform parent, bool worldPositionStays)
         {
-            if (p == parentTrans) return;
+            if (parent == parentTrans) return;
             Vector3 pos = position;
             Quaternion rot = rotation;
             Vector3 scale = lossyScale;
@@ -47,16 +47,16 @@ namespace UnityEngine
 
             if (parentTrans != null) parentTrans.children.Remove(this);
             else Frame.RemoveRoot(gameObject);
-            parentTrans = p;
-            if (p != null) p.children.Add(this);
+            parentTrans = parent;
+            if (parent != null) parent.children.Add(this);
             else Frame.AddRoot(gameObject);
 
             if (worldPositionStays)
             {
                 position = pos;
                 rotation = rot;
-                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-                localScl = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+                Vector3 parentScale = parent == null ? Vector3.one : parent.lossyScale;
+                localScl = new Vector3(Div(scale.x, parentScale.x), Div(scale.y, parentScale.y), Div(scale.z, parentScale.z));
             }
 
             bool nowActive = gameObject.activeInHierarchy && gameObject.InScene;
