@@ -8,7 +8,7 @@ using Xunit;
 [Collection("Game")]
 public class NetPkgTests
 {
-    private static int HeadLen(byte[] data)
+    private static int PkgDataLen(byte[] data)
     {
         return (data[0] << 24) | (data[1] << 16) | (data[2] << 8) | data[3];
     }
@@ -27,11 +27,11 @@ public class NetPkgTests
         var largeData = NetPkg.CreateSend(large).GetData();
 
         // the length counts the zip flag and the body; small stays plain, 512 bytes and more are gzipped
-        Assert.Equal(smallData.Length - NetPkg.HEAD_DATA_LEN, HeadLen(smallData));
-        Assert.Equal(0, smallData[4]);
+        Assert.Equal(smallData.Length - NetPkg.HEAD_DATA_LEN, PkgDataLen(smallData));
+        Assert.Equal(0, smallData[NetPkg.HEAD_DATA_LEN]);
         Assert.Equal(small.ToByteArray(), smallData[5..]);
-        Assert.Equal(largeData.Length - NetPkg.HEAD_DATA_LEN, HeadLen(largeData));
-        Assert.Equal(1, largeData[4]);
+        Assert.Equal(largeData.Length - NetPkg.HEAD_DATA_LEN, PkgDataLen(largeData));
+        Assert.Equal(1, largeData[NetPkg.HEAD_DATA_LEN]);
         Assert.True(largeData.Length < large.CalculateSize());
 
         var stream = new List<byte>(smallData);

@@ -149,7 +149,7 @@ public class ProgressTests
         MapLevelRt last = new MapLevelRt("oldStreet");
         MapLevelLib.AddRt(last);
         Assert.False(last.checkPassLevel());
-        Assert.Equal(16.5f, last.ScenePos.y);
+        Assert.Equal(GameManager.SceneInterval, last.ScenePos.y);
         Assert.Equal(0f, rt.ScenePos.y);
     }
 

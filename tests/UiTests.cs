@@ -54,7 +54,7 @@ public class UiTests
             Assert.NotNull(Panel(UIPanelType.openChest)); // the ad plays first
             Play(0.2f);
         }
-        Frame.Play(1f / 60f);
+        Frame.Play(FrameTime);
 
         Assert.Null(Panel(UIPanelType.openChest));
         Assert.True(MotionNodes() > 0); // Panel_Main.OnResume got the awards' motion
